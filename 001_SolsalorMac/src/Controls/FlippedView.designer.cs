@@ -1,0 +1,9 @@
+using Foundation;
+
+namespace Solsalor.Mac.Controls
+{
+    [Register ("FlippedView")]
+    partial class FlippedView
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Solsalor.Core.Enums
+{
+    public enum ImageStatusEnum
+    {
+        Empty,
+        Warning,
+        Checkmark
+    }
+}

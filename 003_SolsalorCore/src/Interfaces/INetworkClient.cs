@@ -1,0 +1,9 @@
+using System.Net.Http;
+
+namespace Solsalor.Core.Interfaces
+{
+    public interface INetworkClient
+    {
+        HttpMessageHandler GetClient();
+    }
+}

@@ -1,0 +1,8 @@
+namespace Solsalor.Core.Interfaces
+{
+    public interface ISyncTimer
+    {
+        void Start(bool isDiagnosis);
+        void Stop();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Solsalor.Core.Interfaces
+{
+    public interface IUpdaterService
+    {
+        void CheckForUpdates(bool disableUpdate, string feedUrl = null, int intervall = 60 );
+    }
+}

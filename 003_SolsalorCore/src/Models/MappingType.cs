@@ -1,0 +1,8 @@
+namespace Solsalor.Core.Models
+{
+    public enum MappingType
+    {
+        Signature,
+        Campaign
+    }
+}

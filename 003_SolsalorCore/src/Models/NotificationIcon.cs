@@ -1,0 +1,6 @@
+namespace Solsalor.Core.Models
+{
+    class NotificationIcon
+    {
+    }
+}

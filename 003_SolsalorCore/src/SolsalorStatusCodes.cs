@@ -1,0 +1,12 @@
+namespace Solsalor.Core
+{
+    public enum SolsalorStatusCodes
+    {
+        Success,
+        NoEmail,
+        ServerError,
+        NoSignaturesAndCampaigns,
+        IsSynching,
+        Unkown
+    }
+}
