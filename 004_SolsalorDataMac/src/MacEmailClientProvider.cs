@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using Solsalor.Core.Helpers;
+using Solsalor.Core.Helper;
 using Solsalor.Core.Interfaces;
 using Solsalor.Data.Mac.Interfaces;
 

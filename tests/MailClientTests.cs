@@ -1,0 +1,166 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Claunia.PropertyList;
+using MvvmCross.Platform;
+using Solsalor.BuisnessLogic;
+using Solsalor.Core.Interfaces;
+using Solsalor.Core.Models;
+using Solsalor.Data.Mac;
+using Solsalor.Data.Mac.Interfaces;
+using Solsalor.Data.Mac.Native;
+using Xunit;
+
+namespace Solsalor.Tests
+{
+    /// <summary>Apple Mail and Outlook through the provider, SignatureManager and the Native classes as Setup joins them; the osascript stand-in plays Mail and Outlook from HOME/Library/osascript-replies.</summary>
+    public class MailClientTests : MailHome
+    {
+        SignatureManager ManagerFor(string clientId) =>
+            new SignatureManager { EmailClient = Mvx.Resolve<IEmailClientProvider>().GetClientForId(clientId) };
+
+        static Signature Sig(string id, string title, string email = null, bool defaults = false) =>
+            new Signature { Id = id, Title = title, Snippet = "<p>" + title + "</p>", Email = email, IsDefaultNewMail = defaults, IsDefaultResponseMail = defaults };
+
+        [Fact]
+        public void AppleMailGetsTheServersSignaturesAndLosesRenamedAndDroppedOnes()
+        {
+            var folder = MailSignatures();
+            Replies(MailAccounts("anna@example.org", "anna.berg@example.org"));
+            var manager = ManagerFor("AppleMail");
+
+            manager.CreateSignatures(new List<Signature> { Sig("s1", "Sales", "anna@example.org"), Sig("s2", "Support") }, false, false);
+
+            Assert.Contains("<p>Sales</p>", File.ReadAllText(Path.Combine(folder, "s1.mailsignature")));
+            Assert.True(File.Exists(Path.Combine(folder, "s2.mailsignature")));
+            Assert.Equal(new[] { "Sales", "Support" }, Names(folder));
+            var accounts = (NSDictionary)PropertyListParser.Parse(Path.Combine(folder, "AccountsMap.plist"));
+            Assert.Equal("s1", Assert.Single((NSArray)((NSDictionary)accounts[AccountId])["Signatures"]).ToString());
+            Assert.Equal(new[] { "Sales", "Support" }, manager.GetMappings().Select(m => m.Title));
+
+            manager.CreateSignatures(new List<Signature> { Sig("s1", "Sales Team", "anna@example.org") }, false, false);
+
+            Assert.False(File.Exists(Path.Combine(folder, "s2.mailsignature")));
+            Assert.Equal(new[] { "Sales Team" }, Names(folder));
+            Assert.Equal("Sales Team", Assert.Single(manager.GetMappings()).Title);
+        }
+
+        [Fact]
+        public void OutlookGetsTheServersSignaturesAndDefaultsAndLosesRenamedAndDroppedOnes()
+        {
+            var manager = ManagerFor("MacOutlook");
+
+            manager.CreateSignatures(new List<Signature> { Sig("s1", "Sales", "anna@example.org", true), Sig("s2", "Support") }, false, false);
+
+            Assert.Contains("make new signature with properties {name:\"Sales\", content:\"<p>Sales</p>\"}", Log);
+            Assert.Contains("{name:\"Support\", content:\"<p>Support</p>\"}", Log);
+            Assert.Contains("(every exchange account whose email address is \"anna@example.org\")", Log);
+            Assert.Contains("if \"Sales\" is not \"\" then set default signature of theAccount to (first signature whose name is \"Sales\")", Log);
+            Assert.Contains("if \"Sales\" is not \"\" then set reply signature of theAccount to (first signature whose name is \"Sales\")", Log);
+            Assert.Equal(new[] { "Sales", "Support" }, manager.GetMappings().Select(m => m.MappingFilename));
+
+            File.Delete(LogPath);
+            manager.CreateSignatures(new List<Signature> { Sig("s1", "Sales Team", "anna@example.org", true) }, false, false);
+
+            Assert.Contains("delete (every signature whose name is \"Sales\")", Log);
+            Assert.Contains("delete (every signature whose name is \"Support\")", Log);
+            Assert.Contains("{name:\"Sales Team\"", Log);
+            Assert.Equal("Sales Team", Assert.Single(manager.GetMappings()).MappingFilename);
+
+            File.Delete(LogPath);
+            manager.CreateSignatures(new List<Signature> { Sig("s1", "Sales Team", "anna@example.org", true) }, false, false);
+
+            Assert.DoesNotContain("make new signature", Log);
+        }
+
+        [Fact]
+        public void BannerGoesIntoTheChosenSignatureOfEitherClient()
+        {
+            var campaign = new Campaign { Id = "c1", Title = "Fair", Snippet = "<img src='fair.png'>" };
+            Replies("name of every signature\t{\"Personal\", \"Sales\"}");
+            var outlook = ManagerFor("MacOutlook");
+
+            Assert.True(outlook.CreateCampaign(outlook.EmailClient.GetSignatures()[0], campaign));
+
+            Assert.Contains("set theSignature to first signature whose name is \"Personal\"", Log);
+            Assert.Contains("(content of theSignature) & \"<img src='fair.png'>\"", Log);
+            var mapping = Assert.Single(outlook.GetMappings());
+            Assert.Equal(("c1", "Personal", MappingType.Campaign), (mapping.Id, mapping.SignatureId, mapping.Type));
+
+            var folder = MailSignatures();
+            var mine = new NSDictionary();
+            mine.Add("SignatureUniqueId", AccountId);
+            mine.Add("SignatureName", "Mine");
+            PropertyListParser.SaveAsXml(new NSArray(mine), new FileInfo(Path.Combine(folder, "AllSignatures.plist")));
+            File.WriteAllText(Path.Combine(folder, AccountId + ".mailsignature"), "<p>Mine</p>\n");
+            var mail = ManagerFor("AppleMail");
+
+            Assert.True(mail.CreateCampaign(mail.EmailClient.GetSignatures()[0], campaign));
+
+            Assert.Equal("<p>Mine</p>\n<img src='fair.png'>\n", File.ReadAllText(Path.Combine(folder, AccountId + ".mailsignature")));
+        }
+
+        [Fact]
+        public void AddressesAreReadFromBothClients()
+        {
+            Replies(MailAccounts("anna@example.org", "anna.berg@example.org"), "set email_accounts\t{\"Anna Berg:anna@example.org\", \"Work: anna@work.example\"}");
+            var provider = Mvx.Resolve<IEmailClientProvider>();
+            Assert.Empty(provider.GetClientForId("MacOutlook").GetEmailAdresses());
+
+            provider.GetOutlookEmail();
+
+            Assert.Equal(new[] { "anna@example.org", "anna@work.example" }, provider.GetClientForId("MacOutlook").GetEmailAdresses());
+            Assert.Equal(new[] { "anna@example.org", "anna.berg@example.org" }, provider.GetClientForId("AppleMail").GetEmailAdresses());
+        }
+
+        [Fact]
+        public void ScriptErrorBringsTheRightsAlertOnceAndKeepsWhatWasRead()
+        {
+            Replies("email addresses\terror:Not authorized to send Apple events to Mail. (-1743)",
+                "Microsoft Outlook\terror:Not authorized to send Apple events to Microsoft Outlook. (-1743)");
+            var settingsManager = Mvx.Resolve<IAppSettingsManager>();
+            var settings = settingsManager.GetSettings();
+            settings.OutlookMailAdresses = "anna@example.org";
+            settings.OutlookSignatures = new List<Signature> { new Signature { Id = "Sales", Title = "Sales" } };
+            settingsManager.SaveSettings(settings);
+            Console.SetIn(new StringReader("2\n"));
+            var provider = Mvx.Resolve<IEmailClientProvider>();
+            var mail = provider.GetClientForId("AppleMail");
+            var outlook = (OutlookApi)provider.GetClientForId("MacOutlook");
+
+            Assert.Empty(mail.GetEmailAdresses());
+            Assert.Empty(mail.GetEmailAdresses());
+            outlook.GetOutlookEmail();
+            Assert.Equal("Sales", Assert.Single(outlook.GetSignatures()).Title);
+
+            var text = output.ToString();
+            Assert.Equal(2, Regex.Matches(text, @"  1\) ").Count);
+            Assert.Single(Regex.Matches(text, "automation of Microsoft Outlook. Please"));
+            Assert.Single(Regex.Matches(text, "Open: https://help.docs-portal.example/"));
+            Assert.Equal(new[] { "anna@example.org" }, outlook.GetEmailAdresses());
+        }
+
+        [Fact]
+        public void LogoutAndCacheScriptsChangeTheAppsFilesAndAdminMailFindsTheAdmin()
+        {
+            var sessions = new LoginSessionManager();
+            var login = new Login { IsLoggedIn = true, AdminEmail = "boss@example.org" };
+            login.ValidMailAdresses.Add(new MailAccount { EMail = "anna@example.org" });
+            sessions.SaveLogin(login);
+            var mappings = Path.Combine(AppFolder, "Mapping.xml");
+            File.WriteAllText(mappings, "<ArrayOfMapping />");
+            var scripter = Mvx.Resolve<IAppleScripter>();
+
+            scripter.RunScript(ResourceReader.GetResource("Solsalor.Data.Mac.Solsalor-Logout.txt"), out var error);
+            scripter.RunScript(ResourceReader.GetResource("Solsalor.Data.Mac.CacheClearLibrary.txt"), out error);
+            Mvx.Resolve<IEmailClientProvider>().SendEmailToAdmin();
+
+            Assert.False(sessions.IsLoggedIn());
+            Assert.Equal("anna@example.org", sessions.GetLogin().ValidMailAdresses[0].EMail);
+            Assert.False(File.Exists(mappings));
+            Assert.EndsWith("--> boss@example.org\n", Log);
+        }
+    }
+}

@@ -1,0 +1,140 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+using MvvmCross.Platform;
+using Newtonsoft.Json.Linq;
+using Solsalor.Core;
+using Solsalor.Core.Interfaces;
+using Xunit;
+
+namespace Solsalor.Tests
+{
+    /// <summary>Syncs as the program runs them, against the signature server stand-in with the example data of one user.</summary>
+    public class SyncTests : MailHome
+    {
+        const string Erika = "erika.muster@firma.example";
+        const string Info = "info@firma.example";
+
+        readonly string dataFile;
+        readonly IDisposable server;
+        readonly string mailFolder;
+
+        public SyncTests()
+        {
+            dataFile = Path.Combine(Home, "server-data.json");
+            File.Copy(Path.Combine(AppContext.BaseDirectory, "example-data.json"), dataFile);
+            var port = FreePort();
+            server = SignatureServerStandIn.Server.Start(port, dataFile);
+            Mvx.Resolve<IAppContext>().ApiUrl = $"http://127.0.0.1:{port}/api";
+            mailFolder = MailSignatures();
+            Replies(MailAccounts(Erika, Info), "set email_accounts\t{\"Erika:" + Erika + "\"}");
+        }
+
+        public override void Dispose()
+        {
+            server.Dispose();
+            base.Dispose();
+        }
+
+        ISyncService SyncService => Mvx.Resolve<ISyncService>();
+
+        static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        void ChangeAccount(Action<JObject> change)
+        {
+            var data = JObject.Parse(File.ReadAllText(dataFile));
+            change((JObject)data["accounts"][0]);
+            File.WriteAllText(dataFile, data.ToString());
+        }
+
+        [Fact]
+        public async Task HardSyncWritesTheUsersSignaturesIntoBothClientsAndALaterAnswerRenamesAndRemoves()
+        {
+            SyncService.GetOutlookEmail();
+
+            Assert.Equal(SolsalorStatusCodes.Success, await SyncService.Sync(true, true));
+
+            var sessions = Mvx.Resolve<ILoginSessionManager>();
+            Assert.True(sessions.IsLoggedIn());
+            var login = sessions.GetLogin();
+            Assert.Equal(new[] { Erika, Info }, login.ValidMailAdresses.Select(d => d.EMail));
+            Assert.Equal("Max", login.AdminFirstName);
+            Assert.True(DateTime.Now - login.LastSync < TimeSpan.FromMinutes(1));
+            Assert.Equal(new[] { "Firma Standard", "Erika Muster", "Info" }, Names(mailFolder));
+            Assert.Contains("{name:\"Erika Muster\"", Log);
+            Assert.DoesNotContain("{name:\"Info\"", Log);
+
+            ChangeAccount(account =>
+            {
+                account["signatures"][1]["title"] = "Erika Muster Vertrieb";
+                ((JArray)account["signatures"]).RemoveAt(2);
+            });
+            File.Delete(LogPath);
+
+            Assert.Equal(SolsalorStatusCodes.Success, await SyncService.Sync());
+
+            Assert.Equal(new[] { "Firma Standard", "Erika Muster Vertrieb" }, Names(mailFolder));
+            Assert.False(File.Exists(Path.Combine(mailFolder, "s3.mailsignature")));
+            Assert.Contains("delete (every signature whose name is \"Erika Muster\")", Log);
+            Assert.Contains("{name:\"Erika Muster Vertrieb\"", Log);
+        }
+
+        [Fact]
+        public async Task LockedAccountGetsNoSignaturesAndDoesNotCountAsLoggedIn()
+        {
+            ChangeAccount(account => account["islocked"] = true);
+
+            Assert.Equal(SolsalorStatusCodes.Success, await SyncService.Sync(true));
+
+            Assert.True(Mvx.Resolve<ILoginSessionManager>().GetLogin().Islocked);
+            Assert.False(Mvx.Resolve<ILoginSessionManager>().IsLoggedIn());
+            Assert.Empty(Directory.GetFiles(mailFolder, "*.mailsignature"));
+            Assert.DoesNotContain("make new signature", Log);
+        }
+
+        [Fact]
+        public async Task SwitchedOffClientIsLeftAlone()
+        {
+            ChangeAccount(account => account["disableapplemailsync"] = true);
+            SyncService.GetOutlookEmail();
+
+            Assert.Equal(SolsalorStatusCodes.Success, await SyncService.Sync(true));
+
+            Assert.Empty(Directory.GetFiles(mailFolder, "*.mailsignature"));
+            Assert.Contains("{name:\"Erika Muster\"", Log);
+        }
+
+        [Fact]
+        public async Task SyncAnswersNoEmailServerErrorAndIsSynchingAndFramesEveryRun()
+        {
+            int starts = 0, ends = 0;
+            var inner = SolsalorStatusCodes.Success;
+            SyncService.SyncStarts += (sender, e) => starts++;
+            SyncService.SyncEnds += (sender, e) => ends++;
+
+            Replies();
+            Assert.Equal(SolsalorStatusCodes.NoEmail, await SyncService.Sync(true));
+            Assert.Equal(SolsalorStatusCodes.NoEmail, await SyncService.Sync());
+
+            Replies(MailAccounts(Erika));
+            server.Dispose();
+            Assert.Equal(SolsalorStatusCodes.ServerError, await SyncService.Sync(true));
+
+            SyncService.SyncStarts += async (sender, e) => inner = await SyncService.Sync(true);
+            await SyncService.Sync(true);
+            Assert.Equal(SolsalorStatusCodes.IsSynching, inner);
+            Assert.False(SyncService.IsSyncing);
+            Assert.Equal((4, 4), (starts, ends));
+        }
+    }
+}
