@@ -309,7 +309,7 @@ namespace Solsalor.Mac
             syncTimer.Start(true);
             var syncService = Mvx.Resolve<ISyncService>();
 
-            var result = await syncService.Sync(isForceSync: true, isDiagnosis: true, checkUpComing: true);
+            var result = await syncService.Sync(hardSync: true, manualSync: true, isDiagnosis: true);
 
             if (result == SolsalorStatusCodes.ServerError)
             {
@@ -324,7 +324,7 @@ namespace Solsalor.Mac
 
             }
 
-            else if (result == SolsalorStatusCodes.UnkownError)
+            else if (result == SolsalorStatusCodes.Unkown)
             {
                 var alertHelperComplete = Mvx.Resolve<IAlertHelper>();
                 alertHelperComplete.ShowAlert("ERROR".Translate(), new List<string>
@@ -336,7 +336,7 @@ namespace Solsalor.Mac
                 Mvx.Error($"UnkownError at setup emails with script. CODE E510");
             }
 
-            else if (result == SolsalorStatusCodes.EmptySignaturesAndCampaigns)
+            else if (result == SolsalorStatusCodes.NoSignaturesAndCampaigns)
             {
                 var alertHelperComplete = Mvx.Resolve<IAlertHelper>();
                 alertHelperComplete.ShowAlert("ERROR".Translate(), new List<string>

@@ -4,7 +4,6 @@ using System;
 using CoreGraphics;
 using Foundation;
 using AppKit;
-using Solsalor.Core.CrossInterface;
 
 namespace Solsalor.Mac
 {

@@ -20,7 +20,6 @@ using I18NPortable;
 using System.Collections.Generic;
 using Solsalor.Mac.Controls;
 using Foundation;
-using Solsalor.Core.Services;
 using Solsalor.Data.Mac;
 
 namespace Solsalor.Mac

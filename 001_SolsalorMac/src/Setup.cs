@@ -20,6 +20,8 @@ using System;
 using System.IO;
 using System.Reflection;
 
+namespace Solsalor.Mac;
+
 public class Setup : MvxMacSetup
 {
     private IAppSettingsManager appSettingsManager;

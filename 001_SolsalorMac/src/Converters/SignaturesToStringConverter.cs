@@ -6,7 +6,6 @@ using I18NPortable;
 using MvvmCross.Platform.Converters;
 using Solsalor.Core;
 using Solsalor.Core.Models;
-using Solsalor.Core.Tools;
 
 namespace Solsalor.Mac.Converters
 {

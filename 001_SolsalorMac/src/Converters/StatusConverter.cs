@@ -11,11 +11,11 @@ namespace Solsalor.Mac.Converters
         protected override NSImage Convert(ImageStatusEnum value, Type targetType, object parameter, CultureInfo culture)
         {
             var imageName = "Signature Info";
-            if (value == ImageStatusEnum.ImageSigOk)
+            if (value == ImageStatusEnum.Checkmark)
             {
                 imageName = "Signature Checkmark";
             }
-            else if (value == ImageStatusEnum.ImageSigWarning)
+            else if (value == ImageStatusEnum.Warning)
             {
                 imageName = "Signature Warning";
             }

@@ -1,0 +1,139 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text.RegularExpressions;
+using I18NPortable;
+using Solsalor.BuisnessLogic;
+using Solsalor.Core;
+using Solsalor.Core.Models;
+using Xunit;
+
+namespace Solsalor.Tests
+{
+    /// <summary>The program's start from MainClass on the stand-in host: the first screens and the main window's frame.</summary>
+    public class AppStartTests : TempHome
+    {
+        const string LoginItem = "every login item\tSolsalor";
+        const string MailAddress = "email addresses of theAccount\t{\"0C8A2D1E-1111-2222-3333-444455556666:erika.muster@firma.example\"}";
+
+        readonly int port;
+        readonly string dataFile;
+        IDisposable server;
+
+        public AppStartTests()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            var folder = System.AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(folder, "Solsalor.sln")))
+                folder = Path.GetDirectoryName(folder.TrimEnd('/'));
+            dataFile = Path.Combine(folder, "stubs", "SignatureServer", "example-data.json");
+            server = SignatureServerStandIn.Server.Start(port, dataFile);
+            new AppSettingsManager().SaveSettings(new SolsalorSettings { ApiUrl = $"http://127.0.0.1:{port}/api/easysync/v2" });
+            I18N.Current.SetFallbackLocale("de-DE").Init(typeof(App).Assembly);
+            Replies(LoginItem);
+        }
+
+        public override void Dispose()
+        {
+            server?.Dispose();
+            base.Dispose();
+        }
+
+        void Replies(params string[] lines) => File.WriteAllLines(Path.Combine(Home, "Library", "osascript-replies"), lines);
+
+        string ScriptLog => File.ReadAllText(Path.Combine(Home, "Library", "osascript.log"));
+
+        static void SaveLogin(bool introductionShown, bool locked = false)
+            => new LoginSessionManager().SaveLogin(new Login { IsIntroductionViewShown = introductionShown, Islocked = locked, AdminEmail = "it@firma.example" });
+
+        static string FirstScreen(string home)
+        {
+            using (var app = new AppProcess(home))
+                return app.Step();
+        }
+
+        [Fact]
+        public void FirstScreenFollowsStoredLogin()
+        {
+            Assert.Contains("window StartupView", FirstScreen(Home));
+
+            SaveLogin(introductionShown: false);
+            Assert.Contains("window UserGuideFirstView", FirstScreen(Home));
+
+            SaveLogin(introductionShown: true, locked: true);
+            Assert.Contains("window TrialOverView", FirstScreen(Home));
+        }
+
+        [Fact]
+        public void LoginSyncShowsServerAlertThenOpensMainWindow()
+        {
+            using (var app = new AppProcess(Home))
+            {
+                Assert.Contains("window StartupView", app.Step());
+                Replies(LoginItem, MailAddress);
+                server.Dispose();
+
+                Assert.Contains("Login_MessageBox_NoConnection".Translate(), app.Step("click btnSync"));
+                Assert.Contains("window StartupView", app.Step("1"));
+
+                server = SignatureServerStandIn.Server.Start(port, dataFile);
+                var main = app.Step("click btnSync");
+                Assert.DoesNotContain("window StartupView", main);
+                Assert.Contains("window MainView \"Solsalor\"", main);
+                Assert.Contains("lblUser: text \"Erika Muster\"", main);
+                Assert.Contains("lblInitialView/0: text \"EM\"", main);
+                Assert.Matches("lblLastSyncDateTime: text \"\\d\\d:\\d\\d\"", main);
+                Assert.Contains("imageViewAppleMail: image Connected Icon", main);
+                Assert.Contains("OverviewBackgroundView: view selected", main);
+                Assert.Contains("lblSummary: text \"" + "Overview_Summary".Translate("Erika").Replace("\n", "\\n") + "\"", main);
+            }
+        }
+
+        [Fact]
+        public void UserGuideLeadsThroughIntroductionToLogin()
+        {
+            SaveLogin(introductionShown: false);
+            using (var app = new AppProcess(Home))
+            {
+                Assert.Contains("SecondView: view hidden", app.Step());
+                Assert.Contains("FirstView: view hidden", app.Step("click PermissionsBox"));
+                Assert.Contains("window IntroductionView", app.Step("click UnderstandBox"));
+                app.Step("click Btn_Next");
+                app.Step("click Btn_Next");
+                var login = app.Step("click Btn_Next");
+                Assert.Contains("window StartupView", login);
+                Assert.DoesNotContain("window IntroductionView", login);
+            }
+            Assert.True(new LoginSessionManager().GetLogin().IsIntroductionViewShown);
+        }
+
+        [Fact]
+        public void StartRegistersLoginItemAndAlertsWhereThatFails()
+        {
+            Replies();
+            using (var app = new AppProcess(Home))
+            {
+                Assert.Contains("ERROR_AUTOSTART".Translate(), app.Step());
+                Assert.Contains("window StartupView", app.Step("1"));
+            }
+            Assert.Matches("make login item at end with properties {path:\"?" + Regex.Escape(System.AppContext.BaseDirectory) + "\"?, name:\"?Solsalor", ScriptLog);
+        }
+
+        [Fact]
+        public void TrialOverSendsMessageToAdmin()
+        {
+            SaveLogin(introductionShown: true, locked: true);
+            using (var app = new AppProcess(Home))
+            {
+                Assert.Contains("MsgBtn: button", app.Step());
+                app.Step("click MsgBtn");
+            }
+            Assert.Contains("make new outgoing message", ScriptLog);
+            Assert.Contains("--> it@firma.example", ScriptLog);
+        }
+    }
+}
