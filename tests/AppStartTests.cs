@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using I18NPortable;
 using Solsalor.BuisnessLogic;
@@ -17,35 +15,12 @@ namespace Solsalor.Tests
         const string LoginItem = "every login item\tSolsalor";
         const string MailAddress = "email addresses of theAccount\t{\"0C8A2D1E-1111-2222-3333-444455556666:erika.muster@firma.example\"}";
 
-        readonly int port;
-        readonly string dataFile;
-        IDisposable server;
-
         public AppStartTests()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            var folder = System.AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(folder, "Solsalor.sln")))
-                folder = Path.GetDirectoryName(folder.TrimEnd('/'));
-            dataFile = Path.Combine(folder, "stubs", "SignatureServer", "example-data.json");
-            server = SignatureServerStandIn.Server.Start(port, dataFile);
-            new AppSettingsManager().SaveSettings(new SolsalorSettings { ApiUrl = $"http://127.0.0.1:{port}/api/easysync/v2" });
+            new AppSettingsManager().SaveSettings(new SolsalorSettings { ApiUrl = StartServer() });
             I18N.Current.SetFallbackLocale("de-DE").Init(typeof(App).Assembly);
             Replies(LoginItem);
         }
-
-        public override void Dispose()
-        {
-            server?.Dispose();
-            base.Dispose();
-        }
-
-        void Replies(params string[] lines) => File.WriteAllLines(Path.Combine(Home, "Library", "osascript-replies"), lines);
-
-        string ScriptLog => File.ReadAllText(Path.Combine(Home, "Library", "osascript.log"));
 
         static void SaveLogin(bool introductionShown, bool locked = false)
             => new LoginSessionManager().SaveLogin(new Login { IsIntroductionViewShown = introductionShown, Islocked = locked, AdminEmail = "it@firma.example" });
@@ -75,12 +50,12 @@ namespace Solsalor.Tests
             {
                 Assert.Contains("window StartupView", app.Step());
                 Replies(LoginItem, MailAddress);
-                server.Dispose();
+                Server.Dispose();
 
                 Assert.Contains("Login_MessageBox_NoConnection".Translate(), app.Step("click btnSync"));
                 Assert.Contains("window StartupView", app.Step("1"));
 
-                server = SignatureServerStandIn.Server.Start(port, dataFile);
+                StartServer();
                 var main = app.Step("click btnSync");
                 Assert.DoesNotContain("window StartupView", main);
                 Assert.Contains("window MainView \"Solsalor\"", main);

@@ -54,25 +54,25 @@ namespace Solsalor.Tests
 
             manager.CreateSignatures(new List<Signature> { Sig("s1", "Sales", "anna@example.org", true), Sig("s2", "Support") }, false, false);
 
-            Assert.Contains("make new signature with properties {name:\"Sales\", content:\"<p>Sales</p>\"}", Log);
-            Assert.Contains("{name:\"Support\", content:\"<p>Support</p>\"}", Log);
-            Assert.Contains("(every exchange account whose email address is \"anna@example.org\")", Log);
-            Assert.Contains("if \"Sales\" is not \"\" then set default signature of theAccount to (first signature whose name is \"Sales\")", Log);
-            Assert.Contains("if \"Sales\" is not \"\" then set reply signature of theAccount to (first signature whose name is \"Sales\")", Log);
+            Assert.Contains("make new signature with properties {name:\"Sales\", content:\"<p>Sales</p>\"}", ScriptLog);
+            Assert.Contains("{name:\"Support\", content:\"<p>Support</p>\"}", ScriptLog);
+            Assert.Contains("(every exchange account whose email address is \"anna@example.org\")", ScriptLog);
+            Assert.Contains("if \"Sales\" is not \"\" then set default signature of theAccount to (first signature whose name is \"Sales\")", ScriptLog);
+            Assert.Contains("if \"Sales\" is not \"\" then set reply signature of theAccount to (first signature whose name is \"Sales\")", ScriptLog);
             Assert.Equal(new[] { "Sales", "Support" }, manager.GetMappings().Select(m => m.MappingFilename));
 
             File.Delete(LogPath);
             manager.CreateSignatures(new List<Signature> { Sig("s1", "Sales Team", "anna@example.org", true) }, false, false);
 
-            Assert.Contains("delete (every signature whose name is \"Sales\")", Log);
-            Assert.Contains("delete (every signature whose name is \"Support\")", Log);
-            Assert.Contains("{name:\"Sales Team\"", Log);
+            Assert.Contains("delete (every signature whose name is \"Sales\")", ScriptLog);
+            Assert.Contains("delete (every signature whose name is \"Support\")", ScriptLog);
+            Assert.Contains("{name:\"Sales Team\"", ScriptLog);
             Assert.Equal("Sales Team", Assert.Single(manager.GetMappings()).MappingFilename);
 
             File.Delete(LogPath);
             manager.CreateSignatures(new List<Signature> { Sig("s1", "Sales Team", "anna@example.org", true) }, false, false);
 
-            Assert.DoesNotContain("make new signature", Log);
+            Assert.DoesNotContain("make new signature", ScriptLog);
         }
 
         [Fact]
@@ -84,8 +84,8 @@ namespace Solsalor.Tests
 
             Assert.True(outlook.CreateCampaign(outlook.EmailClient.GetSignatures()[0], campaign));
 
-            Assert.Contains("set theSignature to first signature whose name is \"Personal\"", Log);
-            Assert.Contains("(content of theSignature) & \"<img src='fair.png'>\"", Log);
+            Assert.Contains("set theSignature to first signature whose name is \"Personal\"", ScriptLog);
+            Assert.Contains("(content of theSignature) & \"<img src='fair.png'>\"", ScriptLog);
             var mapping = Assert.Single(outlook.GetMappings());
             Assert.Equal(("c1", "Personal", MappingType.Campaign), (mapping.Id, mapping.SignatureId, mapping.Type));
 
@@ -160,7 +160,7 @@ namespace Solsalor.Tests
             Assert.False(sessions.IsLoggedIn());
             Assert.Equal("anna@example.org", sessions.GetLogin().ValidMailAdresses[0].EMail);
             Assert.False(File.Exists(mappings));
-            Assert.EndsWith("--> boss@example.org\n", Log);
+            Assert.EndsWith("--> boss@example.org\n", ScriptLog);
         }
     }
 }

@@ -54,12 +54,6 @@ namespace Solsalor.Tests
 
         protected string Library => Path.Combine(Home, "Library");
 
-        protected string LogPath => Path.Combine(Library, "osascript.log");
-
-        protected string Log => File.Exists(LogPath) ? File.ReadAllText(LogPath) : string.Empty;
-
-        protected void Replies(params string[] lines) => File.WriteAllLines(Path.Combine(Library, "osascript-replies"), lines);
-
         /// <summary>Mail's account script answers with this account and its addresses.</summary>
         protected static string MailAccounts(params string[] addresses) => "email addresses\t{\"" + AccountId + ":" + string.Join(";", addresses) + "\"}";
 

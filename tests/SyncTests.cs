@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading.Tasks;
 using MvvmCross.Platform;
 using Newtonsoft.Json.Linq;
@@ -18,44 +16,16 @@ namespace Solsalor.Tests
         const string Erika = "erika.muster@firma.example";
         const string Info = "info@firma.example";
 
-        readonly string dataFile;
-        readonly IDisposable server;
         readonly string mailFolder;
 
         public SyncTests()
         {
-            dataFile = Path.Combine(Home, "server-data.json");
-            File.Copy(Path.Combine(AppContext.BaseDirectory, "example-data.json"), dataFile);
-            var port = FreePort();
-            server = SignatureServerStandIn.Server.Start(port, dataFile);
-            Mvx.Resolve<IAppContext>().ApiUrl = $"http://127.0.0.1:{port}/api";
+            Mvx.Resolve<IAppContext>().ApiUrl = StartServer();
             mailFolder = MailSignatures();
             Replies(MailAccounts(Erika, Info), "set email_accounts\t{\"Erika:" + Erika + "\"}");
         }
 
-        public override void Dispose()
-        {
-            server.Dispose();
-            base.Dispose();
-        }
-
         ISyncService SyncService => Mvx.Resolve<ISyncService>();
-
-        static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
-        void ChangeAccount(Action<JObject> change)
-        {
-            var data = JObject.Parse(File.ReadAllText(dataFile));
-            change((JObject)data["accounts"][0]);
-            File.WriteAllText(dataFile, data.ToString());
-        }
 
         [Fact]
         public async Task HardSyncWritesTheUsersSignaturesIntoBothClientsAndALaterAnswerRenamesAndRemoves()
@@ -71,8 +41,8 @@ namespace Solsalor.Tests
             Assert.Equal("Max", login.AdminFirstName);
             Assert.True(DateTime.Now - login.LastSync < TimeSpan.FromMinutes(1));
             Assert.Equal(new[] { "Firma Standard", "Erika Muster", "Info" }, Names(mailFolder));
-            Assert.Contains("{name:\"Erika Muster\"", Log);
-            Assert.DoesNotContain("{name:\"Info\"", Log);
+            Assert.Contains("{name:\"Erika Muster\"", ScriptLog);
+            Assert.DoesNotContain("{name:\"Info\"", ScriptLog);
 
             ChangeAccount(account =>
             {
@@ -85,8 +55,8 @@ namespace Solsalor.Tests
 
             Assert.Equal(new[] { "Firma Standard", "Erika Muster Vertrieb" }, Names(mailFolder));
             Assert.False(File.Exists(Path.Combine(mailFolder, "s3.mailsignature")));
-            Assert.Contains("delete (every signature whose name is \"Erika Muster\")", Log);
-            Assert.Contains("{name:\"Erika Muster Vertrieb\"", Log);
+            Assert.Contains("delete (every signature whose name is \"Erika Muster\")", ScriptLog);
+            Assert.Contains("{name:\"Erika Muster Vertrieb\"", ScriptLog);
         }
 
         [Fact]
@@ -99,7 +69,7 @@ namespace Solsalor.Tests
             Assert.True(Mvx.Resolve<ILoginSessionManager>().GetLogin().Islocked);
             Assert.False(Mvx.Resolve<ILoginSessionManager>().IsLoggedIn());
             Assert.Empty(Directory.GetFiles(mailFolder, "*.mailsignature"));
-            Assert.DoesNotContain("make new signature", Log);
+            Assert.DoesNotContain("make new signature", ScriptLog);
         }
 
         [Fact]
@@ -111,7 +81,7 @@ namespace Solsalor.Tests
             Assert.Equal(SolsalorStatusCodes.Success, await SyncService.Sync(true));
 
             Assert.Empty(Directory.GetFiles(mailFolder, "*.mailsignature"));
-            Assert.Contains("{name:\"Erika Muster\"", Log);
+            Assert.Contains("{name:\"Erika Muster\"", ScriptLog);
         }
 
         [Fact]
@@ -127,7 +97,7 @@ namespace Solsalor.Tests
             Assert.Equal(SolsalorStatusCodes.NoEmail, await SyncService.Sync());
 
             Replies(MailAccounts(Erika));
-            server.Dispose();
+            Server.Dispose();
             Assert.Equal(SolsalorStatusCodes.ServerError, await SyncService.Sync(true));
 
             SyncService.SyncStarts += async (sender, e) => inner = await SyncService.Sync(true);

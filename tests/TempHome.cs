@@ -1,21 +1,29 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using MvvmCross.Platform;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Solsalor.Tests
 {
-    /// <summary>Gives each test a fresh temporary HOME and an empty container; deletes it afterwards.</summary>
+    /// <summary>
+    /// Gives each test a fresh temporary HOME and an empty container, and the stand-ins' inputs: the
+    /// signature server (on a free port, with a copy of the example data in HOME) and the osascript
+    /// replies that play Mail and Outlook. Deletes HOME afterwards.
+    /// </summary>
     public abstract class TempHome : IDisposable
     {
         readonly string previousHome = Environment.GetEnvironmentVariable("HOME");
+        int port;
 
         protected TempHome()
         {
             Home = Path.Combine(Path.GetTempPath(), "solsalor-test-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Home);
+            Directory.CreateDirectory(Path.Combine(Home, "Library"));
             Environment.SetEnvironmentVariable("HOME", Home);
             Mvx.ClearAll();
         }
@@ -24,8 +32,43 @@ namespace Solsalor.Tests
 
         protected string AppFolder => Path.Combine(Home, "Library", "solsalor");
 
+        protected IDisposable Server { get; private set; }
+
+        protected string DataFile => Path.Combine(Home, "server-data.json");
+
+        protected string LogPath => Path.Combine(Home, "Library", "osascript.log");
+
+        /// <summary>The scripts osascript got, each followed by "--> answer".</summary>
+        protected string ScriptLog => File.Exists(LogPath) ? File.ReadAllText(LogPath) : string.Empty;
+
+        protected void Replies(params string[] lines) => File.WriteAllLines(Path.Combine(Home, "Library", "osascript-replies"), lines);
+
+        /// <summary>Starts the server stand-in (again on the same port) and returns its URL.</summary>
+        protected string StartServer()
+        {
+            if (port == 0)
+            {
+                File.Copy(Path.Combine(AppContext.BaseDirectory, "example-data.json"), DataFile);
+                var listener = new TcpListener(IPAddress.Loopback, 0);
+                listener.Start();
+                port = ((IPEndPoint)listener.LocalEndpoint).Port;
+                listener.Stop();
+            }
+            Server = SignatureServerStandIn.Server.Start(port, DataFile);
+            return $"http://127.0.0.1:{port}/api/easysync/v2";
+        }
+
+        /// <summary>Changes the example data's one account for the server's next answers.</summary>
+        protected void ChangeAccount(Action<JObject> change)
+        {
+            var data = JObject.Parse(File.ReadAllText(DataFile));
+            change((JObject)data["accounts"][0]);
+            File.WriteAllText(DataFile, data.ToString());
+        }
+
         public virtual void Dispose()
         {
+            Server?.Dispose();
             Environment.SetEnvironmentVariable("HOME", previousHome);
             try { Directory.Delete(Home, true); } catch (IOException) { }
         }
