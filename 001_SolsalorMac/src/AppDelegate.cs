@@ -79,6 +79,7 @@ namespace Solsalor.Mac
             }
 
             var args = NSProcessInfo.ProcessInfo.Arguments;
+            App.IsDeleteAllSignature = args.Contains("--delete-all-signatures");
 
             presenter = new MacPresenter(this);
             presenter.StartHidden = true;
@@ -516,7 +517,7 @@ namespace Solsalor.Mac
             }
             else
             {
-                docsFolder = Path.Combine("https://google.com");
+                docsFolder = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "Library", "solsalor", "Diagnosis");
             }
 
 
