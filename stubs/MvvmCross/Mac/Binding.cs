@@ -1,7 +1,8 @@
 // Stand-in for MvvmCross 5's binding (not served by the registry): fluent binding sets from a view
 // to its binding context's data, source paths that follow INotifyPropertyChanged along their steps
-// (AppContext.Username, Strings[Key]), value converters by name, commands run from controls, and
-// a pop-up button's SelectedTag written back; with only the members this repository calls.
+// (AppContext.Username, Strings[Key]) and their `+` joins with quoted text, value converters by
+// name, commands run from controls, and a pop-up button's SelectedTag or a notifying target's
+// property written back; with only the members this repository calls.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -64,13 +65,16 @@ namespace MvvmCross.Binding
     /// <summary>
     /// One binding: reads the source path from the context's data, following each step's
     /// PropertyChanged, converts the value and sets the target property on the main thread; a
-    /// command source runs from the control's Activated; a pop-up's SelectedTag is written back.
+    /// source of paths and quoted texts joined by `+` gives their joined text. A command source
+    /// runs from the control's Activated; a pop-up's SelectedTag and the bound property of a
+    /// target with PropertyChanged are written back.
     /// </summary>
     internal sealed class MvxPathBinding
     {
         readonly IMvxBindingContext context;
         readonly object target;
         readonly string targetProperty;
+        readonly List<(string Text, string[] Steps)> parts = new List<(string Text, string[] Steps)>();
         readonly string[] steps;
         readonly IMvxValueConverter converter;
         readonly object converterParameter;
@@ -84,7 +88,14 @@ namespace MvvmCross.Binding
             this.targetProperty = targetProperty ?? DefaultProperty(target);
             this.converter = converter;
             this.converterParameter = converterParameter;
-            steps = (sourcePath ?? string.Empty).Replace("[", ".[").Split(new[] { '.' }, StringSplitOptions.RemoveEmptyEntries);
+            foreach (var part in Split(sourcePath ?? string.Empty).Select(p => p.Trim()))
+            {
+                if (part.Length > 1 && (part[0] == '\'' || part[0] == '"') && part[part.Length - 1] == part[0])
+                    parts.Add((part.Substring(1, part.Length - 2), null));
+                else
+                    parts.Add((null, part.Replace("[", ".[").Split(new[] { '.' }, StringSplitOptions.RemoveEmptyEntries)));
+            }
+            steps = parts.Count == 1 ? parts[0].Steps : null;
         }
 
         public void Apply()
@@ -94,26 +105,51 @@ namespace MvvmCross.Binding
                 ((NSControl)target).Activated += (sender, e) => (value as ICommand)?.Execute(null);
             else if (target is NSPopUpButton popUp && targetProperty == "SelectedTag")
                 popUp.Activated += (sender, e) => WriteBack(popUp.SelectedTag);
+            else if (target is INotifyPropertyChanged notifying)
+                notifying.PropertyChanged += (sender, e) =>
+                {
+                    if (e.PropertyName == targetProperty)
+                        WriteBack(FindProperty(target.GetType(), targetProperty).GetValue(target));
+                };
             Update();
         }
 
         static string DefaultProperty(object target)
             => target is NSButton ? "Activated" : target is NSTextField ? "StringValue" : target is NSImageView ? "Image" : "DataContext";
 
-        /// <summary>Reads the path afresh, listening to each object along it, and sets the target.</summary>
+        /// <summary>The source's parts: split at each `+` outside quotes.</summary>
+        static IEnumerable<string> Split(string source)
+        {
+            int start = 0;
+            char quote = '\0';
+            for (int i = 0; i < source.Length; i++)
+            {
+                if (quote != '\0')
+                {
+                    if (source[i] == quote)
+                        quote = '\0';
+                }
+                else if (source[i] == '\'' || source[i] == '"')
+                {
+                    quote = source[i];
+                }
+                else if (source[i] == '+')
+                {
+                    yield return source.Substring(start, i - start);
+                    start = i + 1;
+                }
+            }
+            yield return source.Substring(start);
+        }
+
+        /// <summary>Reads the paths afresh, listening to each object along them, and sets the target.</summary>
         void Update()
         {
             foreach (var action in unsubscribe)
                 action();
             unsubscribe.Clear();
-            object current = context.DataContext;
-            foreach (var step in steps)
-            {
-                if (current == null)
-                    break;
-                Listen(current, step);
-                current = Read(current, step);
-            }
+            var values = parts.Select(p => p.Steps == null ? p.Text : ReadPath(p.Steps)).ToList();
+            object current = values.Count == 1 ? values[0] : string.Concat(values);
             value = current;
             if (targetProperty == "Activated")
                 return;
@@ -125,8 +161,21 @@ namespace MvvmCross.Binding
             }
             catch (Exception e)
             {
-                Mvx.Warning("Binding of {0}.{1} to {2} failed: {3}", target.GetType().Name, targetProperty, string.Join(".", steps), e.InnerException?.Message ?? e.Message);
+                Mvx.Warning("Binding of {0}.{1} to {2} failed: {3}", target.GetType().Name, targetProperty, string.Join(" + ", parts.Select(p => p.Text ?? string.Join(".", p.Steps))), e.InnerException?.Message ?? e.Message);
             }
+        }
+
+        object ReadPath(string[] path)
+        {
+            object current = context.DataContext;
+            foreach (var step in path)
+            {
+                if (current == null)
+                    break;
+                Listen(current, step);
+                current = Read(current, step);
+            }
+            return current;
         }
 
         void Listen(object source, string step)
@@ -146,6 +195,8 @@ namespace MvvmCross.Binding
         /// <summary>Sets the last step of the path on its owner to the target's value.</summary>
         void WriteBack(object targetValue)
         {
+            if (steps == null || steps.Length == 0)
+                return;
             object owner = context.DataContext;
             foreach (var step in steps.Take(steps.Length - 1))
                 owner = owner == null ? null : Read(owner, step);

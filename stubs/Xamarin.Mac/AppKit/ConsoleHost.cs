@@ -1,6 +1,7 @@
 // Plain stand-in for the macOS host (not rebuilt): the main thread's run loop and the console that
 // stands in for the screen, mouse and dock. After each command, once the run loop is idle, it
-// prints the visible windows (each named control with its value) and the status item's menu.
+// prints the visible windows (each named control with its value) and the status item's menu; an
+// alert first prints the windows behind it where they changed since.
 using System;
 using System.Collections.Concurrent;
 using System.Linq;
@@ -201,22 +202,39 @@ namespace AppKit
             return type == null ? window.Identifier : type.GetCustomAttribute<RegisterAttribute>()?.Name ?? type.Name;
         }
 
+        static string shownWindows;
+
         static void Print(NSApplication app)
         {
+            Console.Write(shownWindows = Windows(app));
+            foreach (var status in NSStatusBar.SystemStatusBar.Items.Where(s => s.Menu != null))
+                Console.WriteLine("status menu: " + string.Join(" | ", status.Menu.Items.Select(i => i.Title)));
+        }
+
+        /// <summary>Before an alert: the windows behind it, where they changed since the console last showed them.</summary>
+        internal static void PrintChangedWindows()
+        {
+            var windows = Windows(NSApplication.SharedApplication);
+            if (shownWindows != null && windows != shownWindows)
+                Console.Write(shownWindows = windows);
+        }
+
+        static string Windows(NSApplication app)
+        {
+            var text = new System.Text.StringBuilder();
             foreach (var window in app.Windows.Where(w => w.IsVisible))
             {
-                Console.WriteLine($"window {ControllerName(window)}" + (window.Title.Length > 0 ? $" \"{Quote(window.Title)}\"" : string.Empty));
+                text.AppendLine($"window {ControllerName(window)}" + (window.Title.Length > 0 ? $" \"{Quote(window.Title)}\"" : string.Empty));
                 if (window.ContentView == null)
                     continue;
                 foreach (var (name, view) in Walk(window.ContentView, ControllerName(window)))
                 {
                     var value = Describe(view);
                     if (value != null || view.OutletName != null)
-                        Console.WriteLine($"  {name}: {value ?? "view"}{Flags(view)}");
+                        text.AppendLine($"  {name}: {value ?? "view"}{Flags(view)}");
                 }
             }
-            foreach (var status in NSStatusBar.SystemStatusBar.Items.Where(s => s.Menu != null))
-                Console.WriteLine("status menu: " + string.Join(" | ", status.Menu.Items.Select(i => i.Title)));
+            return text.ToString();
         }
 
         static string Describe(NSView view)

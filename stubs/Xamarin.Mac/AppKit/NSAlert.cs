@@ -1,8 +1,9 @@
 // Plain stand-in for Xamarin.Mac's AppKit (the macOS host is not rebuilt): a modal alert on the
-// console. It prints its message, informative text and numbered buttons, reads the chosen number
-// from standard input (an empty line or the end of input chooses the first, default button) and
-// answers as AppKit does: 1000 for the first button, 1001 for the second, and so on; with no
-// buttons it has an OK button.
+// console. It prints the windows behind it where they changed since the console showed them, then
+// its message, informative text and numbered buttons, reads the chosen number from standard input
+// (an empty line or the end of input chooses the first, default button) and answers as AppKit
+// does: 1000 for the first button, 1001 for the second, and so on; with no buttons it has an OK
+// button.
 using System;
 using System.Collections.Generic;
 using Foundation;
@@ -41,6 +42,7 @@ namespace AppKit
                 buttons.Add("OK");
             }
 
+            ConsoleHost.PrintChangedWindows();
             Console.WriteLine(MessageText);
             if (!string.IsNullOrEmpty(InformativeText))
             {
