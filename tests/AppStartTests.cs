@@ -10,18 +10,8 @@ using Xunit;
 namespace Solsalor.Tests
 {
     /// <summary>The program's start from MainClass on the stand-in host: the first screens and the main window's frame.</summary>
-    public class AppStartTests : TempHome
+    public class AppStartTests : AppHome
     {
-        const string LoginItem = "every login item\tSolsalor";
-        const string MailAddress = "email addresses of theAccount\t{\"0C8A2D1E-1111-2222-3333-444455556666:erika.muster@firma.example\"}";
-
-        public AppStartTests()
-        {
-            new AppSettingsManager().SaveSettings(new SolsalorSettings { ApiUrl = StartServer() });
-            I18N.Current.SetFallbackLocale("de-DE").Init(typeof(App).Assembly);
-            Replies(LoginItem);
-        }
-
         static void SaveLogin(bool introductionShown, bool locked = false)
             => new LoginSessionManager().SaveLogin(new Login { IsIntroductionViewShown = introductionShown, Islocked = locked, AdminEmail = "it@firma.example" });
 
@@ -49,7 +39,7 @@ namespace Solsalor.Tests
             using (var app = new AppProcess(Home))
             {
                 Assert.Contains("window StartupView", app.Step());
-                Replies(LoginItem, MailAddress);
+                Replies(LoginItem, MailAccounts(Erika));
                 Server.Dispose();
 
                 Assert.Contains("Login_MessageBox_NoConnection".Translate(), app.Step("click btnSync"));

@@ -10,20 +10,16 @@ using Xunit;
 namespace Solsalor.Tests
 {
     /// <summary>The main window's screens, run from the program's start with a user logged in by a sync against the server stand-in.</summary>
-    public class MainWindowTests : MailHome
+    public class MainWindowTests : AppHome
     {
-        const string Erika = "erika.muster@firma.example";
-        const string Info = "info@firma.example";
         const string Outlook = "set email_accounts\t{\"Work:" + Erika + "\"}";
 
-        readonly II18N texts = I18N.Current.SetNotFoundSymbol("$").SetFallbackLocale("de-DE").Init(typeof(App).Assembly);
         readonly string mailFolder;
 
         public MainWindowTests()
         {
-            new AppSettingsManager().SaveSettings(new SolsalorSettings { ApiUrl = StartServer() });
             mailFolder = MailSignatures();
-            Replies("every login item\tSolsalor", MailAccounts(Erika, Info), Outlook);
+            Replies(LoginItem, MailAccounts(Erika, Info), Outlook);
         }
 
         AppProcess LogIn()
@@ -51,7 +47,7 @@ namespace Solsalor.Tests
                 var info = app.Step("click btnInfo");
                 var version = ((NSDictionary)PropertyListParser.Parse(Path.Combine(System.AppContext.BaseDirectory, "Info.plist")))["CFBundleVersion"];
                 Assert.Contains("InfoBackgroundView: view selected", info);
-                Assert.Contains("txtInfo: text \"" + texts["Info_SolsalorIsAProduct"] + "\\n\\nExample Vendor GmbH", info);
+                Assert.Contains("txtInfo: text \"" + Texts["Info_SolsalorIsAProduct"] + "\\n\\nExample Vendor GmbH", info);
                 Assert.Contains("\\n\\nv " + version + "\"", info);
 
                 var personal = app.Step("click btnPersonalData");
@@ -60,15 +56,15 @@ namespace Solsalor.Tests
                 Assert.Contains("Open: " + new SolsalorSettings().BaseUrl + "#/datacompletion/employee?ac=ACT-1001&eid=1001", app.Step("click StackView/7"));
 
                 var english = app.Step("pick SelectLanguageButton English");
-                texts.Locale = "en-US";
-                Assert.Contains(Text("lblTitel", texts["PersonalData"]), english);
-                Assert.Contains(Text("lblOverview", texts["Overview"]), english);
+                Texts.Locale = "en-US";
+                Assert.Contains(Text("lblTitel", Texts["PersonalData"]), english);
+                Assert.Contains(Text("lblOverview", Texts["Overview"]), english);
 
                 app.Step("click btnLogout");
                 Assert.Contains("window MainView", app.Step("2"));
                 Assert.True(new LoginSessionManager().IsLoggedIn());
                 app.Step("click btnLogout");
-                Assert.Contains(texts["Logout_Success"], app.Step("1"));
+                Assert.Contains(Texts["Logout_Success"], app.Step("1"));
                 var login = app.Step("1");
                 Assert.Contains("window StartupView", login);
                 Assert.DoesNotContain("window MainView", login);
@@ -84,7 +80,7 @@ namespace Solsalor.Tests
             {
                 var mail = app.Step("click btnMailMac");
                 Assert.Contains("MailBackgroundView: view selected", mail);
-                Assert.Contains(Text("lblSyncFrom", string.Format(texts["Sync_EMailClientActive"], "Mail (Mac)")), mail);
+                Assert.Contains(Text("lblSyncFrom", string.Format(Texts["Sync_EMailClientActive"], "Mail (Mac)")), mail);
                 Assert.Contains(Text("txtEmailAdresses", "▶ " + Erika + "\n▶ " + Info), mail);
                 Assert.Contains(Text("txtSignatures", "▶ Firma Standard\n▶ Erika Muster\n▶ Info"), mail);
                 Assert.Contains(Text("CampaignListView/0/0", "Messe 2025"), mail);
@@ -96,13 +92,13 @@ namespace Solsalor.Tests
 
                 var outlook = app.Step("click btnOutlookMac");
                 Assert.Contains("OutlookBackgroundView: view selected", outlook);
-                Assert.Contains(Text("lblTitelNotActivated", string.Format(texts["Sync_NotActivated_Titel"], "Outlook (Mac)")), outlook);
+                Assert.Contains(Text("lblTitelNotActivated", string.Format(Texts["Sync_NotActivated_Titel"], "Outlook (Mac)")), outlook);
                 Assert.Contains("NotSyncBox: view\n", outlook);
 
                 // Mail refusing its script during the sync raises the rights alert, over the window as it stands meanwhile.
                 app.Step("click btnMailMac");
                 ChangeAccount(account => ((JArray)account["campaigns"]).Add(new JObject { ["id"] = "c2", ["title"] = "Herbst" }));
-                Replies("every login item\tSolsalor", "email addresses\terror: not allowed", Outlook);
+                Replies(LoginItem, "email addresses\terror: not allowed", Outlook);
                 Assert.Contains("LoadingView: view\n  LoadingIndicator: progress running", app.Step("click btnSyncNow"));
                 var synced = app.Step("1");
                 Assert.Contains("LoadingView: view hidden", synced);

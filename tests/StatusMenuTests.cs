@@ -11,18 +11,8 @@ using Xunit;
 namespace Solsalor.Tests
 {
     /// <summary>The status-bar menu's items and the delete-all-signatures start, run from MainClass on the stand-in host.</summary>
-    public class StatusMenuTests : TempHome
+    public class StatusMenuTests : AppHome
     {
-        const string LoginItem = "every login item\tSolsalor";
-        const string MailAddress = "email addresses of theAccount\t{\"0C8A2D1E-1111-2222-3333-444455556666:erika.muster@firma.example\"}";
-
-        public StatusMenuTests()
-        {
-            new AppSettingsManager().SaveSettings(new SolsalorSettings { ApiUrl = StartServer() });
-            I18N.Current.SetFallbackLocale("de-DE").Init(typeof(App).Assembly);
-            Replies(LoginItem);
-        }
-
         static string Menu(string key) => "menu " + key.Translate();
 
         string Mapping => Path.Combine(AppFolder, "Mapping.xml");
@@ -55,7 +45,7 @@ namespace Solsalor.Tests
         public void DiagnosisWritesResultsAndCopiesOrSendsThem()
         {
             var results = Path.Combine(AppFolder, "Diagnosis", "Diagnosis-Results.txt");
-            Replies(LoginItem, MailAddress);
+            Replies(LoginItem, MailAccounts(Erika));
             using (var app = new AppProcess(Home))
             {
                 Assert.Contains("window MainView", app.Step());
@@ -72,7 +62,7 @@ namespace Solsalor.Tests
                 Assert.Contains("[Error] E504 (Apple Mail Automation Permission: YES)", text);
 
                 // Outlook refuses the app's account script now; the new results replace the old ones, then Send.
-                Replies(LoginItem, MailAddress, "set email_accounts\terror: not allowed");
+                Replies(LoginItem, MailAccounts(Erika), "set email_accounts\terror: not allowed");
                 app.Step(Menu("Diagnosis"));
                 Assert.Contains("Diagnosis_Complete_Alert".Translate(), app.Step("1"));
                 app.Step("1");

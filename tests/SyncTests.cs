@@ -13,9 +13,6 @@ namespace Solsalor.Tests
     /// <summary>Syncs as the program runs them, against the signature server stand-in with the example data of one user.</summary>
     public class SyncTests : MailHome
     {
-        const string Erika = "erika.muster@firma.example";
-        const string Info = "info@firma.example";
-
         readonly string mailFolder;
 
         public SyncTests()

@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using Claunia.PropertyList;
 using MvvmCross.Platform;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -17,6 +20,11 @@ namespace Solsalor.Tests
     /// </summary>
     public abstract class TempHome : IDisposable
     {
+        protected const string AccountId = "0A1B2C3D-4E5F-4A6B-8C7D-9E0F1A2B3C4D";
+        protected const string Erika = "erika.muster@firma.example";
+        protected const string Info = "info@firma.example";
+        protected const string LoginItem = "every login item\tSolsalor";
+
         readonly string previousHome = Environment.GetEnvironmentVariable("HOME");
         int port;
 
@@ -66,6 +74,27 @@ namespace Solsalor.Tests
             File.WriteAllText(DataFile, data.ToString());
         }
 
+        /// <summary>Mail's account script answers with this account and its addresses.</summary>
+        protected static string MailAccounts(params string[] addresses) => "email addresses\t{\"" + AccountId + ":" + string.Join(";", addresses) + "\"}";
+
+        /// <summary>Mail's version folder (named by PersistenceInfo.plist) with one account in AccountsMap.plist.</summary>
+        protected string MailSignatures()
+        {
+            var folder = Path.Combine(Home, "Library", "Mail", "V10", "MailData", "Signatures");
+            Directory.CreateDirectory(folder);
+            var persistence = new NSDictionary();
+            persistence.Add("LastUsedVersionDirectoryName", "V10");
+            PropertyListParser.SaveAsXml(persistence, new FileInfo(Path.Combine(Home, "Library", "Mail", "PersistenceInfo.plist")));
+            var account = new NSDictionary();
+            account.Add("Signatures", new NSArray());
+            var accounts = new NSDictionary();
+            accounts.Add(AccountId, account);
+            PropertyListParser.SaveAsXml(accounts, new FileInfo(Path.Combine(folder, "AccountsMap.plist")));
+            return folder;
+        }
+
+        protected static IEnumerable<string> Names(string folder) =>
+            ((NSArray)PropertyListParser.Parse(Path.Combine(folder, "AllSignatures.plist"))).Select(d => ((NSDictionary)d)["SignatureName"].ToString());
         public virtual void Dispose()
         {
             Server?.Dispose();

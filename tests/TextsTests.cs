@@ -4,27 +4,25 @@ using Xunit;
 
 namespace Solsalor.Tests
 {
-    /// <summary>The texts through Setup's I18N and LanguageHelper as the program joins them.</summary>
-    public class TextsTests : TempHome
+    /// <summary>The Texts through Setup's I18N and LanguageHelper as the program joins them.</summary>
+    public class TextsTests : AppHome
     {
         [Fact]
         public void LoginScreenAndMenuSpeakGermanThenEnglishAfterTheLanguageSwitches()
         {
-            Replies("every login item\tSolsalor");
-            var texts = I18N.Current.SetNotFoundSymbol("$").SetFallbackLocale("de-DE").Init(typeof(App).Assembly);
             using (var app = new AppProcess(Home))
             {
                 var german = app.Step();
-                Assert.Contains("lblTitel: text \"" + texts["Login_Title_WelcomeText"] + "\"", german);
-                Assert.Contains("btnSync: button \"" + texts["Login_SyncButton_Title"] + "\"", german);
-                Assert.Contains("status menu: " + texts["Show"] + " | " + texts["Update"], german);
+                Assert.Contains("lblTitel: text \"" + Texts["Login_Title_WelcomeText"] + "\"", german);
+                Assert.Contains("btnSync: button \"" + Texts["Login_SyncButton_Title"] + "\"", german);
+                Assert.Contains("status menu: " + Texts["Show"] + " | " + Texts["Update"], german);
                 Assert.DoesNotContain("$", german);
 
                 var english = app.Step("pick SelectLanguageButton English");
-                texts.Locale = "en-US";
-                Assert.Contains("lblTitel: text \"" + texts["Login_Title_WelcomeText"] + "\"", english);
-                Assert.Contains("btnSync: button \"" + texts["Login_SyncButton_Title"] + "\"", english);
-                Assert.Contains("status menu: " + texts["Show"] + " | " + texts["Update"], english);
+                Texts.Locale = "en-US";
+                Assert.Contains("lblTitel: text \"" + Texts["Login_Title_WelcomeText"] + "\"", english);
+                Assert.Contains("btnSync: button \"" + Texts["Login_SyncButton_Title"] + "\"", english);
+                Assert.Contains("status menu: " + Texts["Show"] + " | " + Texts["Update"], english);
             }
         }
     }
