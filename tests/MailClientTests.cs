@@ -76,6 +76,17 @@ namespace Solsalor.Tests
         }
 
         [Fact]
+        public void SignaturesOfTheSameTitleGetNumberedNames()
+        {
+            var manager = ManagerFor("MacOutlook");
+
+            manager.CreateSignatures(new List<Signature> { Sig("s1", "Sales"), Sig("s2", "Sales"), Sig("s3", "Sales") }, false, false);
+
+            Assert.Equal(new[] { "Sales", "Sales_1", "Sales_2" }, manager.GetMappings().Select(m => m.MappingFilename));
+            Assert.Contains("{name:\"Sales_2\", content:\"<p>Sales</p>\"}", ScriptLog);
+        }
+
+        [Fact]
         public void BannerGoesIntoTheChosenSignatureOfEitherClient()
         {
             var campaign = new Campaign { Id = "c1", Title = "Fair", Snippet = "<img src='fair.png'>" };

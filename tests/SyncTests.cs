@@ -57,6 +57,21 @@ namespace Solsalor.Tests
         }
 
         [Fact]
+        public async Task TimerRunsAHardSyncAtOnceWhileNobodyIsLoggedIn()
+        {
+            var ended = new TaskCompletionSource<bool>();
+            SyncService.SyncEnds += (sender, e) => ended.TrySetResult(true);
+            var timer = Mvx.Resolve<ISyncTimer>();
+
+            timer.Start(false);
+            await Task.WhenAny(ended.Task, Task.Delay(10000));
+            timer.Stop();
+
+            Assert.True(Mvx.Resolve<ILoginSessionManager>().IsLoggedIn());
+            Assert.Equal(new[] { "Firma Standard", "Erika Muster", "Info" }, Names(mailFolder));
+        }
+
+        [Fact]
         public async Task LockedAccountGetsNoSignaturesAndDoesNotCountAsLoggedIn()
         {
             ChangeAccount(account => account["islocked"] = true);
