@@ -68,7 +68,7 @@ namespace MvvmCross.Core.ViewModels
 
         public Type ViewModelType { get; set; }
 
-        /// <summary>The view model, made and started by the loader before the view is shown.</summary>
+        /// <summary>The view model where the navigation service made it before the view is shown.</summary>
         public IMvxViewModel ViewModelInstance { get; set; }
     }
 
@@ -220,7 +220,7 @@ namespace MvvmCross.Core.Views
         bool ChangePresentation(MvxPresentationHint hint);
     }
 
-    /// <summary>Loads the requested view model, then hands the request to the presenter on the main thread.</summary>
+    /// <summary>Hands the request to the presenter on the main thread (the view loads its view model when it is first used).</summary>
     public class MvxViewDispatcher : IMvxViewDispatcher
     {
         readonly IMvxViewPresenter presenter;
@@ -240,12 +240,7 @@ namespace MvvmCross.Core.Views
             return true;
         }
 
-        public bool ShowViewModel(MvxViewModelRequest request)
-        {
-            if (request.ViewModelInstance == null)
-                request.ViewModelInstance = MvxViewModelLoader.Load(request.ViewModelType);
-            return RequestMainThreadAction(() => presenter.Show(request));
-        }
+        public bool ShowViewModel(MvxViewModelRequest request) => RequestMainThreadAction(() => presenter.Show(request));
 
         public bool ChangePresentation(MvxPresentationHint hint) => RequestMainThreadAction(() => presenter.ChangePresentation(hint));
     }

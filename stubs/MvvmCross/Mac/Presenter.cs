@@ -82,7 +82,7 @@ namespace MvvmCross.Mac.Views.Presenters
                 throw new NotSupportedException("No presentation for " + attribute.GetType().Name);
         }
 
-        /// <summary>Makes the view of the request's view model (from its storyboard where it names one) and gives it the view model.</summary>
+        /// <summary>Makes the view of the request's view model (from its storyboard where it names one) and gives it the request, from which it loads the view model.</summary>
         protected virtual NSViewController CreateViewControllerFor(MvxViewModelRequest request)
         {
             var viewType = Mvx.Resolve<IMvxViewsContainer>().GetViewType(request.ViewModelType);
@@ -92,10 +92,7 @@ namespace MvvmCross.Mac.Views.Presenters
                 : (NSViewController)NSStoryboard.FromName(storyboard.StoryboardName ?? "Main", null)
                     .InstantiateControllerWithIdentifier(viewType.GetCustomAttribute<RegisterAttribute>()?.Name ?? viewType.Name);
             if (viewController is IMvxMacView view)
-            {
                 view.Request = request;
-                view.ViewModel = request.ViewModelInstance ?? MvxViewModelLoader.Load(request.ViewModelType);
-            }
             return viewController;
         }
 

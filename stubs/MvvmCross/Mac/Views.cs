@@ -47,6 +47,14 @@ namespace MvvmCross.Mac.Views
             set => BindingContext.DataContext = value;
         }
 
+        /// <summary>The view loads its view model from the request when it loads itself.</summary>
+        public override void ViewDidLoad()
+        {
+            base.ViewDidLoad();
+            if (ViewModel == null && Request != null)
+                ViewModel = Request.ViewModelInstance ?? MvxViewModelLoader.Load(Request.ViewModelType);
+        }
+
         public MvxViewModelRequest Request { get; set; }
     }
 
