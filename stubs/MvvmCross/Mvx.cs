@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using MvvmCross.Platform.Platform;
 
 namespace MvvmCross.Platform
@@ -25,11 +24,6 @@ namespace MvvmCross.Platform
         public static void RegisterSingleton(Type type, object instance)
         {
             lock (gate) resolvers[type] = () => instance;
-        }
-
-        public static void RegisterType<TInterface, TType>() where TInterface : class where TType : class, TInterface
-        {
-            lock (gate) resolvers[typeof(TInterface)] = () => IocConstruct(typeof(TType));
         }
 
         public static void LazyConstructAndRegisterSingleton<TInterface, TType>() where TInterface : class where TType : class, TInterface
@@ -70,8 +64,6 @@ namespace MvvmCross.Platform
             resolved = CanResolve<T>() ? Resolve<T>() : null;
             return resolved != null;
         }
-
-        public static T IocConstruct<T>() where T : class => (T)IocConstruct(typeof(T));
 
         /// <summary>Builds a type through the public constructor with the most parameters that the container can all resolve.</summary>
         public static object IocConstruct(Type type)

@@ -101,7 +101,6 @@ namespace MvvmCross.Core.ViewModels
     {
         void Execute();
         bool CanExecute();
-        void RaiseCanExecuteChanged();
     }
 
     public interface IMvxCommand<T> : IMvxCommand
@@ -133,7 +132,6 @@ namespace MvvmCross.Core.ViewModels
         }
 
         public void Execute(object parameter) => Execute();
-        public void RaiseCanExecuteChanged() => CanExecuteChanged?.Invoke(this, EventArgs.Empty);
     }
 
     public class MvxCommand<T> : IMvxCommand<T>
@@ -161,13 +159,10 @@ namespace MvvmCross.Core.ViewModels
 
         public void Execute() => Execute(default(T));
         public void Execute(object parameter) => Execute(parameter is T t ? t : default(T));
-        public void RaiseCanExecuteChanged() => CanExecuteChanged?.Invoke(this, EventArgs.Empty);
     }
 
     public class MvxObservableCollection<T> : ObservableCollection<T>
     {
-        public MvxObservableCollection() { }
-        public MvxObservableCollection(IEnumerable<T> items) : base(items) { }
     }
 
     public interface IMvxApplication
