@@ -68,6 +68,9 @@ namespace Solsalor.Tests
             }
         }
 
+        /// <summary>Whether the program ends by itself, with its input still open, within 20 seconds.</summary>
+        public bool EndsByItself() => process.WaitForExit(20000);
+
         /// <summary>Ends the input and waits for the program to end.</summary>
         public void Dispose()
         {

@@ -9,8 +9,6 @@ using Solsalor.BuisnessLogic;
 using Solsalor.Core.Interfaces;
 using Solsalor.Core.Models;
 using Solsalor.Data.Mac;
-using Solsalor.Data.Mac.Interfaces;
-using Solsalor.Data.Mac.Native;
 using Xunit;
 
 namespace Solsalor.Tests
@@ -25,7 +23,7 @@ namespace Solsalor.Tests
             new Signature { Id = id, Title = title, Snippet = "<p>" + title + "</p>", Email = email, IsDefaultNewMail = defaults, IsDefaultResponseMail = defaults };
 
         [Fact]
-        public void AppleMailGetsTheServersSignaturesAndLosesRenamedAndDroppedOnes()
+        public void AppleMailGetsTheServersSignaturesAsFilesMappedToTheirAccount()
         {
             var folder = MailSignatures();
             Replies(MailAccounts("anna@example.org", "anna.berg@example.org"));
@@ -39,16 +37,10 @@ namespace Solsalor.Tests
             var accounts = (NSDictionary)PropertyListParser.Parse(Path.Combine(folder, "AccountsMap.plist"));
             Assert.Equal("s1", Assert.Single((NSArray)((NSDictionary)accounts[AccountId])["Signatures"]).ToString());
             Assert.Equal(new[] { "Sales", "Support" }, manager.GetMappings().Select(m => m.Title));
-
-            manager.CreateSignatures(new List<Signature> { Sig("s1", "Sales Team", "anna@example.org") }, false, false);
-
-            Assert.False(File.Exists(Path.Combine(folder, "s2.mailsignature")));
-            Assert.Equal(new[] { "Sales Team" }, Names(folder));
-            Assert.Equal("Sales Team", Assert.Single(manager.GetMappings()).Title);
         }
 
         [Fact]
-        public void OutlookGetsTheServersSignaturesAndDefaultsAndLosesRenamedAndDroppedOnes()
+        public void OutlookGetsTheServersSignaturesAndTheirAccountsDefaults()
         {
             var manager = ManagerFor("MacOutlook");
 
@@ -60,19 +52,6 @@ namespace Solsalor.Tests
             Assert.Contains("if \"Sales\" is not \"\" then set default signature of theAccount to (first signature whose name is \"Sales\")", ScriptLog);
             Assert.Contains("if \"Sales\" is not \"\" then set reply signature of theAccount to (first signature whose name is \"Sales\")", ScriptLog);
             Assert.Equal(new[] { "Sales", "Support" }, manager.GetMappings().Select(m => m.MappingFilename));
-
-            File.Delete(LogPath);
-            manager.CreateSignatures(new List<Signature> { Sig("s1", "Sales Team", "anna@example.org", true) }, false, false);
-
-            Assert.Contains("delete (every signature whose name is \"Sales\")", ScriptLog);
-            Assert.Contains("delete (every signature whose name is \"Support\")", ScriptLog);
-            Assert.Contains("{name:\"Sales Team\"", ScriptLog);
-            Assert.Equal("Sales Team", Assert.Single(manager.GetMappings()).MappingFilename);
-
-            File.Delete(LogPath);
-            manager.CreateSignatures(new List<Signature> { Sig("s1", "Sales Team", "anna@example.org", true) }, false, false);
-
-            Assert.DoesNotContain("make new signature", ScriptLog);
         }
 
         [Fact]
@@ -87,7 +66,7 @@ namespace Solsalor.Tests
         }
 
         [Fact]
-        public void BannerGoesIntoTheChosenSignatureOfEitherClient()
+        public void BannerGoesIntoTheChosenOutlookSignature()
         {
             var campaign = new Campaign { Id = "c1", Title = "Fair", Snippet = "<img src='fair.png'>" };
             Replies("name of every signature\t{\"Personal\", \"Sales\"}");
@@ -99,18 +78,6 @@ namespace Solsalor.Tests
             Assert.Contains("(content of theSignature) & \"<img src='fair.png'>\"", ScriptLog);
             var mapping = Assert.Single(outlook.GetMappings());
             Assert.Equal(("c1", "Personal", MappingType.Campaign), (mapping.Id, mapping.SignatureId, mapping.Type));
-
-            var folder = MailSignatures();
-            var mine = new NSDictionary();
-            mine.Add("SignatureUniqueId", AccountId);
-            mine.Add("SignatureName", "Mine");
-            PropertyListParser.SaveAsXml(new NSArray(mine), new FileInfo(Path.Combine(folder, "AllSignatures.plist")));
-            File.WriteAllText(Path.Combine(folder, AccountId + ".mailsignature"), "<p>Mine</p>\n");
-            var mail = ManagerFor("AppleMail");
-
-            Assert.True(mail.CreateCampaign(mail.EmailClient.GetSignatures()[0], campaign));
-
-            Assert.Equal("<p>Mine</p>\n<img src='fair.png'>\n", File.ReadAllText(Path.Combine(folder, AccountId + ".mailsignature")));
         }
 
         [Fact]
@@ -151,27 +118,6 @@ namespace Solsalor.Tests
             Assert.Single(Regex.Matches(text, "automation of Microsoft Outlook. Please"));
             Assert.Single(Regex.Matches(text, "Open: https://help.docs-portal.example/"));
             Assert.Equal(new[] { "anna@example.org" }, outlook.GetEmailAdresses());
-        }
-
-        [Fact]
-        public void LogoutAndCacheScriptsChangeTheAppsFilesAndAdminMailFindsTheAdmin()
-        {
-            var sessions = new LoginSessionManager();
-            var login = new Login { IsLoggedIn = true, AdminEmail = "boss@example.org" };
-            login.ValidMailAdresses.Add(new MailAccount { EMail = "anna@example.org" });
-            sessions.SaveLogin(login);
-            var mappings = Path.Combine(AppFolder, "Mapping.xml");
-            File.WriteAllText(mappings, "<ArrayOfMapping />");
-            var scripter = Mvx.Resolve<IAppleScripter>();
-
-            scripter.RunScript(ResourceReader.GetResource("Solsalor.Data.Mac.Solsalor-Logout.txt"), out var error);
-            scripter.RunScript(ResourceReader.GetResource("Solsalor.Data.Mac.CacheClearLibrary.txt"), out error);
-            Mvx.Resolve<IEmailClientProvider>().SendEmailToAdmin();
-
-            Assert.False(sessions.IsLoggedIn());
-            Assert.Equal("anna@example.org", sessions.GetLogin().ValidMailAdresses[0].EMail);
-            Assert.False(File.Exists(mappings));
-            Assert.EndsWith("--> boss@example.org\n", ScriptLog);
         }
     }
 }

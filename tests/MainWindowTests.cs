@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Claunia.PropertyList;
 using I18NPortable;
 using Newtonsoft.Json.Linq;
@@ -70,6 +71,7 @@ namespace Solsalor.Tests
                 Assert.DoesNotContain("window MainView", login);
             }
             Assert.False(new LoginSessionManager().IsLoggedIn());
+            Assert.Equal(new[] { Erika, Info }, new LoginSessionManager().GetLogin().ValidMailAdresses.Select(a => a.EMail));
         }
 
         [Fact]

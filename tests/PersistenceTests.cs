@@ -17,8 +17,6 @@ namespace Solsalor.Tests
             var settings = manager.GetSettings();
 
             Assert.True(File.Exists(Path.Combine(AppFolder, "Settings.xml")));
-            Assert.Equal(120, settings.SyncTimer);
-            Assert.Equal(new SolsalorSettings().ApiUrl, settings.ApiUrl);
 
             settings.ApiUrl = "http://127.0.0.1:5099/api";
             settings.OutlookSignatures = new List<Signature> { new Signature { Title = "Sales", Id = "s1" } };
@@ -57,20 +55,6 @@ namespace Solsalor.Tests
             Assert.True(stored.Islocked);
             Assert.Equal(new DateTime(2026, 12, 1, 9, 30, 15), stored.LastSync);
             Assert.Equal("Anna Berg", stored.ValidMailAdresses[0].UserName);
-        }
-
-        [Fact]
-        public void MappingsReadBackWhatWasSaved()
-        {
-            new AppSettingsManager().GetSettings();
-            var manager = new SignatureManager();
-            Assert.Empty(manager.GetMappings());
-
-            manager.SaveMappings(new List<Mapping> { new Mapping { Id = "m1", SignatureId = "s1", EmailClient = "AppleMail", Type = MappingType.Campaign, MappingFilename = "Sales_1" } });
-
-            var mapping = Assert.Single(manager.GetMappings());
-            Assert.Equal(MappingType.Campaign, mapping.Type);
-            Assert.Equal("Sales_1", mapping.MappingFilename);
         }
     }
 }

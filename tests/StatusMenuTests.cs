@@ -80,7 +80,7 @@ namespace Solsalor.Tests
         {
             XmlHelper.Save(new List<Mapping> { new Mapping { Title = "Erika Muster", MappingFilename = "Erika Muster", EmailClient = "MacOutlook", Type = MappingType.Signature } }, Mapping);
             using (var app = new AppProcess(Home, "--delete-all-signatures"))
-                Assert.DoesNotContain("status menu", app.Step());
+                Assert.True(app.EndsByItself());
             Assert.Contains("delete (every signature whose name is (contents of signatureName))", ScriptLog);
             Assert.Contains("--> Erika Muster", ScriptLog);
         }

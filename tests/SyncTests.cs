@@ -54,6 +54,7 @@ namespace Solsalor.Tests
             Assert.False(File.Exists(Path.Combine(mailFolder, "s3.mailsignature")));
             Assert.Contains("delete (every signature whose name is \"Erika Muster\")", ScriptLog);
             Assert.Contains("{name:\"Erika Muster Vertrieb\"", ScriptLog);
+            Assert.DoesNotContain("{name:\"Firma Standard\"", ScriptLog);
         }
 
         [Fact]
