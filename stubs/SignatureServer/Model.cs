@@ -7,8 +7,6 @@ namespace SignatureServerStandIn
     public class Request
     {
         public List<MailAccount> MailAccounts { get; set; } = new List<MailAccount>();
-        public string Secret { get; set; }
-        public string Version { get; set; }
     }
 
     public class MailAccount

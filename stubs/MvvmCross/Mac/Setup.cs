@@ -109,7 +109,5 @@ namespace MvvmCross.Platform.Mac.Views
         public MvxEventSourceViewController() { }
 
         public MvxEventSourceViewController(IntPtr handle) : base(handle) { }
-
-        public MvxEventSourceViewController(NSCoder coder) : base(coder) { }
     }
 }

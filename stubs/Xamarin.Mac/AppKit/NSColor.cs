@@ -28,8 +28,6 @@ namespace AppKit
         public static NSColor FromRgb(nfloat red, nfloat green, nfloat blue) => new NSColor(null, red, green, blue, 1);
 
         public static NSColor FromRgb(int red, int green, int blue) => new NSColor(null, red / 255f, green / 255f, blue / 255f, 1);
-
-        public static NSColor FromRgba(nfloat red, nfloat green, nfloat blue, nfloat alpha) => new NSColor(null, red, green, blue, alpha);
     }
 
     public class NSImage : NSObject
@@ -55,8 +53,6 @@ namespace AppKit
         public nfloat PointSize { get; private set; }
 
         public static NSFont SystemFontOfSize(nfloat fontSize) => new NSFont { PointSize = fontSize };
-
-        public static NSFont BoldSystemFontOfSize(nfloat fontSize) => new NSFont { PointSize = fontSize };
     }
 
     public class NSPopover : NSResponder

@@ -32,8 +32,6 @@ namespace AppKit
 
         public NSControlSize ControlSize { get; set; }
 
-        public bool AllowsExpansionToolTips { get; set; }
-
         /// <summary>Sends the control's action, as a click or a pick does.</summary>
         public void PerformClick(NSObject sender) => OnActivated();
 
@@ -57,7 +55,6 @@ namespace AppKit
         public bool DrawsBackground { get; set; }
         public bool AllowsEditingTextAttributes { get; set; }
         public bool AllowsDefaultTighteningForTruncation { get; set; }
-        public string PlaceholderString { get; set; }
     }
 
     public class NSButton : NSControl
@@ -190,8 +187,6 @@ namespace AppKit
         public bool Animating { get; private set; }
 
         public void StartAnimation(NSObject sender) => Animating = true;
-
-        public void StopAnimation(NSObject sender) => Animating = false;
     }
 
     public class NSBox : NSView
@@ -235,7 +230,5 @@ namespace AppKit
         }
 
         public CGSize ContentSize => Frame.Size;
-
-        public bool HasVerticalScroller { get; set; }
     }
 }

@@ -24,8 +24,6 @@ namespace AppKit
         public nint Count => items.Count;
 
         public void AddItem(NSMenuItem newItem) => items.Add(newItem);
-
-        public void RemoveAllItems() => items.Clear();
     }
 
     public class NSMenuItem : NSObject
@@ -68,8 +66,6 @@ namespace AppKit
             Items.Add(item);
             return item;
         }
-
-        public void RemoveStatusItem(NSStatusItem item) => Items.Remove(item);
     }
 
     public class NSStatusItem : NSObject

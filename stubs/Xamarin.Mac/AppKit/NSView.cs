@@ -117,7 +117,6 @@ namespace AppKit
     public class NSCursor : NSObject
     {
         public static NSCursor PointingHandCursor { get; } = new NSCursor();
-        public static NSCursor ArrowCursor { get; } = new NSCursor();
     }
 
     public class NSEvent : NSObject

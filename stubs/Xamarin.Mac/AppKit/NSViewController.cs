@@ -21,20 +21,14 @@ namespace AppKit
 
         public NSViewController(NSCoder coder) : base(coder) { }
 
-        public NSViewController(string nibNameOrNull, NSBundle nibBundleOrNull) { }
-
         /// <summary>The storyboard scene this controller's view loads from.</summary>
         internal NSStoryboard Storyboard { get; set; }
 
         internal XElement Scene { get; set; }
 
-        internal bool Appeared { get; set; }
-
         public string Title { get; set; }
 
         public string Identifier { get; set; }
-
-        public bool ViewLoaded => view != null;
 
         public NSView View
         {

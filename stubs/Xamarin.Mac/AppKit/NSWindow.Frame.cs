@@ -38,8 +38,6 @@ namespace AppKit
 
         public NSWindowStyle StyleMask { get; set; }
 
-        public bool ReleasedWhenClosed { get; set; }
-
         public NSViewController ContentViewController
         {
             get => contentViewController;
@@ -81,10 +79,6 @@ namespace AppKit
         }
 
         public void MakeKeyAndOrderFront(NSObject sender) => IsVisible = true;
-
-        public void OrderFront(NSObject sender) => IsVisible = true;
-
-        public void OrderOut(NSObject sender) => IsVisible = false;
 
         public void Center() { }
 

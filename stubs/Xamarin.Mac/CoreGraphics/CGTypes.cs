@@ -84,7 +84,6 @@ namespace CoreGraphics
         public nfloat Y { get; set; }
         public nfloat Width { get; set; }
         public nfloat Height { get; set; }
-        public CGPoint Location => new CGPoint(X, Y);
         public CGSize Size => new CGSize(Width, Height);
 
         public static CGRect Empty => new CGRect();

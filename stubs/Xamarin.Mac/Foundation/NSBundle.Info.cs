@@ -13,8 +13,6 @@ namespace Foundation
         /// <summary>The folder of the bundle's resources (Info.plist, storyboards): the program's own folder.</summary>
         public string ResourcePath => AppContext.BaseDirectory;
 
-        public string BundlePath => AppContext.BaseDirectory;
-
         /// <summary>The Info.plist's keys with their string values.</summary>
         public NSDictionary InfoDictionary
         {
