@@ -120,7 +120,7 @@ namespace MvvmCross.Core.ViewModels
             this.canExecute = canExecute;
         }
 
-        public event EventHandler CanExecuteChanged;
+        public event EventHandler CanExecuteChanged { add { } remove { } }
 
         public bool CanExecute() => canExecute == null || canExecute();
         public bool CanExecute(object parameter) => CanExecute();
@@ -145,7 +145,7 @@ namespace MvvmCross.Core.ViewModels
             this.canExecute = canExecute;
         }
 
-        public event EventHandler CanExecuteChanged;
+        public event EventHandler CanExecuteChanged { add { } remove { } }
 
         public bool CanExecute(T parameter) => canExecute == null || canExecute(parameter);
         public bool CanExecute() => CanExecute(default(T));
