@@ -1,7 +1,7 @@
 /*
  * Shows a modal informational alert with the given buttons after bringing the app to the front,
- * and returns the raw modal response as an int. When timerIndex is positive, a one-shot timer ends
- * the alert's window on the main thread after that many seconds.
+ * and returns the raw modal response as an int. When timerIndex is positive, a one-shot timer aborts
+ * the alert's modal loop on the main thread after that many seconds, if the alert is still open.
  */
 using System.Collections.Generic;
 using AppKit;
@@ -28,9 +28,9 @@ namespace Solsalor.Data.Mac.Native
                 new Timer((state) => {
                     this.InvokeOnMainThread(() =>
                     {
-                        if (alert != null && alert.Window != null)
+                        if (alert != null && alert.Window != null && NSApplication.SharedApplication.ModalWindow == alert.Window)
                         {
-                            NSApplication.SharedApplication.EndSheet(alert.Window);
+                            NSApplication.SharedApplication.AbortModal();
 
                             // Re-activates the app after closing the alert, in case it lost focus
                             // while the alert was open.
@@ -59,7 +59,7 @@ namespace Solsalor.Data.Mac.Native
 					alert.AddButton(buttontext);
                 }
             }
-            // Blocks until a button is pressed or the window is ended. By AppKit convention the
+            // Blocks until a button is pressed or the modal loop is aborted. By AppKit convention the
             // first added button returns 1000 and the second 1001, and with no buttons NSAlert
             // supplies its own OK button.
             return (int)alert.RunModal();

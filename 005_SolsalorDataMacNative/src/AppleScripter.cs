@@ -40,12 +40,13 @@ namespace Solsalor.Data.Mac.Native
             return returnData;
         }
         /// <summary>
-        /// Blocks the caller until the process exits and returns its exit code. Nothing from the
-        /// redirected streams is passed back.
+        /// Blocks the caller until the process exits and returns its exit code. The redirected
+        /// output is read and dropped, so a full pipe can't block the process; nothing from the
+        /// streams is passed back.
         /// </summary>
         public int RunCmd(string cmd, string args)
         {
-            var proc = Process.Start(new ProcessStartInfo()
+            using var proc = Process.Start(new ProcessStartInfo()
             {
                 FileName = cmd,
                 Arguments = args,
@@ -58,6 +59,8 @@ namespace Solsalor.Data.Mac.Native
                 RedirectStandardOutput = true
             });
 
+            proc.BeginOutputReadLine();
+            proc.BeginErrorReadLine();
             proc.WaitForExit();
             return proc.ExitCode;
         }

@@ -32,7 +32,7 @@ namespace Solsalor.Data.Mac.Native
                 // contains "Melvalin" counts as present.
                 while (!GetItems().Contains("Melvalin"))
                 {
-                    var proc1 = Process.Start(new ProcessStartInfo
+                    using var proc1 = Process.Start(new ProcessStartInfo
                     {
                         FileName = "/usr/bin/osascript",
                         Arguments = args,
@@ -64,7 +64,7 @@ namespace Solsalor.Data.Mac.Native
                 int attempts = 0;
                 while (!GetItems().Contains("Solsalor"))
                 {
-                    var proc1 = Process.Start(new ProcessStartInfo
+                    using var proc1 = Process.Start(new ProcessStartInfo
                     {
                         FileName = "/usr/bin/osascript",
                         Arguments = args,
@@ -110,7 +110,7 @@ namespace Solsalor.Data.Mac.Native
         public static string GetItems()
         {
             string _getCmd = "-e 'tell application \"System Events\" to get the name of every login item'"; ;
-            var proc = Process.Start(new ProcessStartInfo
+            using var proc = Process.Start(new ProcessStartInfo
             {
                 FileName = "/usr/bin/osascript",
                 Arguments = _getCmd,

@@ -1,8 +1,8 @@
 /*
  * Schedules periodic Sparkle update-information checks and starts the full check when Sparkle
  * calls back. A threading timer hops to the main thread and asks the shared SUUpdater for update
- * information. The Updater override then waits half a second and starts CheckForUpdates unless an
- * update is already in progress. GetUpdater sets the shared updater's feed URL from user defaults
+ * information. The Updater override then waits half a second and starts CheckForUpdates, on the
+ * feed the updater checked, unless an update is already in progress. GetUpdater sets the shared updater's feed URL from user defaults
  * and registers this object as its delegate.
  */
 using System;
@@ -64,7 +64,7 @@ namespace Solsalor.Data.Mac.Native
             // starting CheckForUpdates on the shared one.
             this.Invoke(() => {
 
-                var sparkleUpdater = GetUpdater();
+                var sparkleUpdater = GetUpdater(updater.FeedURL?.AbsoluteString);
                 if (!updater.UpdateInProgress)
                 {
                     sparkleUpdater.CheckForUpdates((NSObject)this);

@@ -1,9 +1,9 @@
 // Plain stand-in for Xamarin.Mac's AppKit (the macOS host is not rebuilt): a modal alert on the
-// console. It prints the windows behind it where they changed since the console showed them, then
-// its message, informative text and numbered buttons, reads the chosen number from standard input
-// (an empty line or the end of input chooses the first, default button) and answers as AppKit
-// does: 1000 for the first button, 1001 for the second, and so on; with no buttons it has an OK
-// button.
+// console, the application's modal window while it waits. It prints the windows behind it where
+// they changed since the console showed them, then its message, informative text and numbered
+// buttons, reads the chosen number from standard input (an empty line or the end of input chooses
+// the first, default button) and answers as AppKit does: 1000 for the first button, 1001 for the
+// second, and so on; with no buttons it has an OK button.
 using System;
 using System.Collections.Generic;
 using Foundation;
@@ -53,22 +53,31 @@ namespace AppKit
                 Console.WriteLine($"  {i + 1}) {buttons[i]}");
             }
 
-            while (true)
+            var previous = NSApplication.SharedApplication.ModalWindow;
+            NSApplication.SharedApplication.ModalWindow = Window;
+            try
             {
-                Console.Write("Button number: ");
-                var line = Console.ReadLine();
-                if (line == null || Console.IsInputRedirected)
+                while (true)
                 {
-                    Console.WriteLine(line);
+                    Console.Write("Button number: ");
+                    var line = Console.ReadLine();
+                    if (line == null || Console.IsInputRedirected)
+                    {
+                        Console.WriteLine(line);
+                    }
+                    if (string.IsNullOrWhiteSpace(line))
+                    {
+                        return 1000;
+                    }
+                    if (int.TryParse(line.Trim(), out var number) && number >= 1 && number <= buttons.Count)
+                    {
+                        return 999 + number;
+                    }
                 }
-                if (string.IsNullOrWhiteSpace(line))
-                {
-                    return 1000;
-                }
-                if (int.TryParse(line.Trim(), out var number) && number >= 1 && number <= buttons.Count)
-                {
-                    return 999 + number;
-                }
+            }
+            finally
+            {
+                NSApplication.SharedApplication.ModalWindow = previous;
             }
         }
     }

@@ -1,5 +1,7 @@
 // Plain stand-in for Xamarin.Mac's AppKit (the macOS host is not rebuilt): the shared application,
-// whether it is in front, and the end of a sheet (nothing is shown, so nothing is to be closed).
+// whether it is in front, and the window of the modal alert that waits for its answer. The console's
+// alert reads its answer straight from the input and the run loop waits meanwhile, so there is no
+// modal loop to abort.
 namespace AppKit
 {
     public partial class NSApplication
@@ -13,7 +15,9 @@ namespace AppKit
             Active = true;
         }
 
-        public void EndSheet(NSWindow sheet)
+        public NSWindow ModalWindow { get; internal set; }
+
+        public void AbortModal()
         {
         }
     }
