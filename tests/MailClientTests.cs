@@ -40,6 +40,29 @@ namespace Solsalor.Tests
         }
 
         [Fact]
+        public void AppleMailKeepsToTheLocalFolderUntilICloudHasAVersionLinksAnAccountWithoutSignaturesAndWritesAFailedSignatureAgain()
+        {
+            var folder = MailSignatures();
+            Directory.CreateDirectory(Path.Combine(Home, "Library", "Mobile Documents", "com~apple~mail", "Data"));
+            var account = new NSDictionary();
+            account.Add("AccountURL", "imap://anna@example.org");
+            var accounts = new NSDictionary();
+            accounts.Add(AccountId, account);
+            PropertyListParser.SaveAsXml(accounts, new FileInfo(Path.Combine(folder, "AccountsMap.plist")));
+            Replies(MailAccounts("anna@example.org"));
+            var blocked = Directory.CreateDirectory(Path.Combine(folder, "s1.mailsignature"));
+            var signatures = new List<Signature> { Sig("s1", "Sales", "anna@example.org") };
+
+            ManagerFor("AppleMail").CreateSignatures(signatures, false, false);
+            blocked.Delete();
+            ManagerFor("AppleMail").CreateSignatures(signatures, false, false);
+
+            Assert.Contains("<p>Sales</p>", File.ReadAllText(Path.Combine(folder, "s1.mailsignature")));
+            accounts = (NSDictionary)PropertyListParser.Parse(Path.Combine(folder, "AccountsMap.plist"));
+            Assert.Equal("s1", Assert.Single((NSArray)((NSDictionary)accounts[AccountId])["Signatures"]).ToString());
+        }
+
+        [Fact]
         public void OutlookGetsTheServersSignaturesAndTheirAccountsDefaults()
         {
             var manager = ManagerFor("MacOutlook");

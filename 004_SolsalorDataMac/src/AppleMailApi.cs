@@ -126,11 +126,12 @@ namespace Solsalor.Data.Mac
         }
 
         /// <summary>
-        /// Check for iCloud implemented or not
+        /// Check for iCloud implemented or not: Mail's iCloud data folder holds a version folder
         /// </summary>
         public bool CheckForiCloud()
         {
-            return Directory.Exists(Path.Combine(Environment.GetEnvironmentVariable("HOME"), iCloudFolderConstant));
+            var folder = Path.Combine(Environment.GetEnvironmentVariable("HOME"), iCloudFolderConstant);
+            return Directory.Exists(folder) && Directory.GetDirectories(folder).Any();
         }
 
         /// <summary>
@@ -154,10 +155,6 @@ namespace Solsalor.Data.Mac
                     sm.Add(new SignatureMapping { Name = id, SignatureObject = signature});
                     return (sm, false);
                 }
-                else
-                {
-                    mapping.Hash = newHash;
-                }
 
                 if (string.IsNullOrEmpty(id))
                 {
@@ -178,7 +175,7 @@ namespace Solsalor.Data.Mac
                 Mvx.Trace("Apple Mail - Creating signature for ID " + id + " and filename: " + mapping.Filename);
 
                 using (var fs = new FileStream(Path.Combine(GetSignatureFolder(), mapping.Filename), FileMode.Create, FileAccess.ReadWrite, FileShare.None))
-                using (var writer = new StreamWriter(fs, System.Text.Encoding.UTF8))
+                using (var writer = new StreamWriter(fs, new System.Text.UTF8Encoding(false)))
                 {
                     writer.Write(file);
                 }
@@ -186,12 +183,14 @@ namespace Solsalor.Data.Mac
                 if (CheckForiCloud())
                 {
                     using (var fs = new FileStream(Path.Combine(GetSignatureFolder(true), mapping.Filename), FileMode.Create, FileAccess.ReadWrite, FileShare.None))
-                    using (var writer = new StreamWriter(fs, System.Text.Encoding.UTF8))
+                    using (var writer = new StreamWriter(fs, new System.Text.UTF8Encoding(false)))
                     {
                         writer.Write(file);
                     }
                 }
 
+                // The hash is kept only once the files are written, so a failed write is tried again.
+                mapping.Hash = newHash;
                 Mvx.Trace("Apple Mail - Created signature for ID " + id + " and value: " + file);
 
                 sm.Add(new SignatureMapping { Name = id, SignatureObject = signature});
@@ -303,6 +302,11 @@ namespace Solsalor.Data.Mac
                         if (GetAccountForID(account.Key).Any(d => d.ToLower() == signatureMap.SignatureObject.Email.ToLower()))
                         {
                             var signatures = ((account.Value as NSDictionary)?.ObjectForKey("Signatures") as NSArray);
+                            if (signatures == null)
+                            {
+                                signatures = new NSArray();
+                                (account.Value as NSDictionary)?.Add("Signatures", signatures);
+                            }
                             if (!signatures.Contains(signatureMap.Name))
                             {
                                 (((account.Value as NSDictionary)?.ObjectForKey("Signatures") as NSArray))?.Add(signatureMap.Name);
@@ -675,6 +679,7 @@ namespace Solsalor.Data.Mac
             {
                 Mvx.Error("Apple Mail - Error at create campaign: " + e);
                 alertHelper.ShowAlert("Login_MessageBox_Title".Translate(), new List<string> { "ERROR_OK".Translate() }, "Problem with create signatures in Apple Mail, Please contact support.");
+                return false;
             }
 
             return true;
