@@ -73,6 +73,23 @@ namespace Solsalor.Tests
         }
 
         [Fact]
+        public async Task TimerStartsForDiagnosisBeforeItRanAndStopsWhileAFailingSyncRuns()
+        {
+            var ended = new TaskCompletionSource<bool>();
+            var timer = Mvx.Resolve<ISyncTimer>();
+            SyncService.SyncStarts += (sender, e) => timer.Stop();
+            SyncService.SyncEnds += (sender, e) => ended.TrySetResult(true);
+            Server.Dispose();
+
+            timer.Start(true);
+            Assert.Same(ended.Task, await Task.WhenAny(ended.Task, Task.Delay(10000)));
+            // The sync's server error comes back to the stopped timer after SyncEnds.
+            await Task.Delay(1000);
+
+            Assert.False(Mvx.Resolve<ILoginSessionManager>().IsLoggedIn());
+        }
+
+        [Fact]
         public async Task LockedAccountGetsNoSignaturesAndDoesNotCountAsLoggedIn()
         {
             ChangeAccount(account => account["islocked"] = true);

@@ -88,22 +88,26 @@ namespace Solsalor.Core
 
                     if (result == SolsalorStatusCodes.ServerError)
                     {
-                        // Server Error - retry after 60 seconds
-                        timer.Change(60000, 60000);
+                        // Server Error - retry after 60 seconds, unless the timer was stopped meanwhile
+                        timer?.Change(60000, 60000);
                         hasServerError = true;
                     }
 
 
-                    if ((result != SolsalorStatusCodes.ServerError && result != SolsalorStatusCodes.Unkown) && hardSync)
+                    if (result != SolsalorStatusCodes.ServerError && result != SolsalorStatusCodes.Unkown)
                     {
-                        // only update at a hardsync
-                        lastHardSync = DateTime.Now;
+                        if (hardSync)
+                        {
+                            // only update at a hardsync
+                            lastHardSync = DateTime.Now;
 
-                        Mvx.Trace(string.Format("Set Last Hard Sync to: {0}", lastHardSync));
+                            Mvx.Trace(string.Format("Set Last Hard Sync to: {0}", lastHardSync));
+                        }
 
+                        // back to the interval after the first sync that reaches the server again
                         if (hasServerError)
                         {
-                            timer.Change(IntervallInMinutes * 60 * 1000, IntervallInMinutes * 60 * 1000);
+                            timer?.Change(IntervallInMinutes * 60 * 1000, IntervallInMinutes * 60 * 1000);
                             hasServerError = false;
                         }
 
@@ -117,8 +121,8 @@ namespace Solsalor.Core
 
         public void Stop()
         {
-            this.timer.Change(Timeout.Infinite, Timeout.Infinite);
-            this.timer.Dispose();
+            this.timer?.Change(Timeout.Infinite, Timeout.Infinite);
+            this.timer?.Dispose();
             this.timer = null;
             IsStarted = false;
             Mvx.Trace("SyncTimer stopped");

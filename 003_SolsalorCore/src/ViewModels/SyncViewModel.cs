@@ -183,7 +183,7 @@ namespace Solsalor.Core.ViewModels
        		{
        			get
        			{
-       				if (!EmailClient.CantCampaigns && Data.Campaigns.Any())
+       				if (!EmailClient.CantCampaigns && Data != null && Data.Campaigns.Any())
        				{
        					return false;
        				}

@@ -77,7 +77,7 @@ namespace Solsalor.Core.ViewModels
 
         public async void Navigation()
         {
-            await Task.Factory.StartNew(async () => await Task.Delay(10000));
+            await Task.Factory.StartNew(async () => await Task.Delay(10000)).Unwrap();
             ShowViewModel<IntroViewModel>();
             Close(this);
         }
