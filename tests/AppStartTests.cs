@@ -39,6 +39,7 @@ namespace Solsalor.Tests
             using (var app = new AppProcess(Home))
             {
                 Assert.Contains("window StartupView", app.Step());
+                Assert.Contains("Reveal: " + AppFolder + "\n", app.Step("click LogoButton"));
                 Replies(LoginItem, MailAccounts(Erika));
                 Server.Dispose();
 
@@ -66,7 +67,9 @@ namespace Solsalor.Tests
             {
                 Assert.Contains("SecondView: view hidden", app.Step());
                 Assert.Contains("FirstView: view hidden", app.Step("click PermissionsBox"));
+                var clicked = DateTime.UtcNow;
                 Assert.Contains("window IntroductionView", app.Step("click UnderstandBox"));
+                Assert.True(DateTime.UtcNow - clicked >= TimeSpan.FromSeconds(10));
                 app.Step("click Btn_Next");
                 app.Step("click Btn_Next");
                 var login = app.Step("click Btn_Next");

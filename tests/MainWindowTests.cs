@@ -23,11 +23,12 @@ namespace Solsalor.Tests
             Replies(LoginItem, MailAccounts(Erika, Info), Outlook);
         }
 
+        /// <summary>The timer's first sync logs the user in at the start; the main window starts hidden and the status menu shows it.</summary>
         AppProcess LogIn()
         {
             var app = new AppProcess(Home);
-            app.Step();
-            Assert.Contains("window MainView", app.Step("click btnSync"));
+            Assert.DoesNotContain("window ", app.Step());
+            Assert.Contains("window MainView", app.Step("menu " + Texts["Show"]));
             return app;
         }
 
@@ -38,6 +39,7 @@ namespace Solsalor.Tests
         {
             using (var app = LogIn())
             {
+                Assert.Contains("Reveal: " + AppFolder + "\n", app.Step("click LogoButton"));
                 var help = app.Step("click btnHelp");
                 Assert.Contains("helpBackgroundView: view selected", help);
                 Assert.Contains(Text("lblManager", "Max Admin"), help);
@@ -64,6 +66,16 @@ namespace Solsalor.Tests
                 app.Step("click btnLogout");
                 Assert.Contains("window MainView", app.Step("2"));
                 Assert.True(new LoginSessionManager().IsLoggedIn());
+
+                // A logout script that fails shows its error and keeps the session.
+                Replies(LoginItem, MailAccounts(Erika, Info), Outlook, "IsLoggedIn\terror: not allowed");
+                app.Step("click btnLogout");
+                var failed = app.Step("1");
+                Assert.Contains("not allowed", failed);
+                Assert.DoesNotContain(Texts["Logout_Success"], failed);
+                Assert.Contains("window MainView", app.Step("1"));
+
+                Replies(LoginItem, MailAccounts(Erika, Info), Outlook);
                 app.Step("click btnLogout");
                 Assert.Contains(Texts["Logout_Success"], app.Step("1"));
                 var login = app.Step("1");
@@ -105,6 +117,11 @@ namespace Solsalor.Tests
                 var synced = app.Step("1");
                 Assert.Contains("LoadingView: view hidden", synced);
                 Assert.Contains(Text("CampaignListView/1/0", "Herbst"), synced);
+
+                // With no login stored, Mail's view has no banners to show.
+                File.Delete(Path.Combine(AppFolder, "Login.xml"));
+                app.Step("click btnOutlookMac");
+                Assert.Contains("boxCampaigns: view hidden", app.Step("click btnMailMac"));
             }
         }
     }

@@ -48,7 +48,7 @@ namespace Solsalor.Tests
             Replies(LoginItem, MailAccounts(Erika));
             using (var app = new AppProcess(Home))
             {
-                Assert.Contains("window MainView", app.Step());
+                Assert.DoesNotContain("window ", app.Step());
                 Assert.Contains("Diagnosis_Initial_Alert".Translate(), app.Step(Menu("Diagnosis")));
                 Assert.Contains("Diagnosis_Complete_Alert".Translate(), app.Step("1"));
                 var copied = app.Step("2");
@@ -61,11 +61,15 @@ namespace Solsalor.Tests
                 Assert.Contains("Full Disk Permission: YES", text);
                 Assert.Contains("[Error] E504 (Apple Mail Automation Permission: YES)", text);
 
-                // Outlook refuses the app's account script now; the new results replace the old ones, then Send.
+                // Outlook refuses the app's account script now; the new results replace the old ones, then Send, then Open.
                 Replies(LoginItem, MailAccounts(Erika), "set email_accounts\terror: not allowed");
                 app.Step(Menu("Diagnosis"));
                 Assert.Contains("Diagnosis_Complete_Alert".Translate(), app.Step("1"));
                 app.Step("1");
+
+                app.Step(Menu("Diagnosis"));
+                app.Step("1");
+                Assert.Contains("Reveal: " + Path.Combine(AppFolder, "Diagnosis") + "\n", app.Step("3"));
             }
             var again = File.ReadAllText(results);
             Assert.Single(Regex.Matches(again, "Date Created"));

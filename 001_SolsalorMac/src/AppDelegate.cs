@@ -64,7 +64,7 @@ namespace Solsalor.Mac
                     }
                 }
 
-                if (SemVersion.Major >= 13)
+                if (SemVersion?.Major >= 13)
                 {
                     App.IsLatestMac = true;
                 }
@@ -165,14 +165,17 @@ namespace Solsalor.Mac
 
         public static string GetSystemProperty(string property)
         {
-            IntPtr lenPointer = Marshal.AllocHGlobal(4);
+            IntPtr lenPointer = Marshal.AllocHGlobal(IntPtr.Size);
             sysctlbyname(property, IntPtr.Zero, lenPointer, IntPtr.Zero, 0);
-            int len = Marshal.ReadInt32(lenPointer);
+            int len = (int)Marshal.ReadIntPtr(lenPointer);
 
             IntPtr ptr = Marshal.AllocHGlobal(len);
             sysctlbyname(property, ptr, lenPointer, IntPtr.Zero, 0);
 
-            return Marshal.PtrToStringAnsi(ptr);
+            var value = Marshal.PtrToStringAnsi(ptr);
+            Marshal.FreeHGlobal(ptr);
+            Marshal.FreeHGlobal(lenPointer);
+            return value;
         }
 
         [Obsolete]
@@ -446,11 +449,11 @@ namespace Solsalor.Mac
         {
             if (App.IsMelvalinApp)
             {
-                NSWorkspace.SharedWorkspace.SelectFile("~/Library/Melvalin Signatures/Diagnosis", "");
+                NSWorkspace.SharedWorkspace.SelectFile(Path.Combine(Environment.GetEnvironmentVariable("HOME"), "Library", "Melvalin Signatures", "Diagnosis"), "");
             }
             else
             {
-                NSWorkspace.SharedWorkspace.SelectFile("~/Library/solsalor/Diagnosis", "");
+                NSWorkspace.SharedWorkspace.SelectFile(Path.Combine(Environment.GetEnvironmentVariable("HOME"), "Library", "solsalor", "Diagnosis"), "");
             }
         }
 

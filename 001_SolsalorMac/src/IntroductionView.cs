@@ -68,7 +68,7 @@ namespace Solsalor.Mac
                     }
                 }
 
-                if (deviceVersion.Major >= 13)
+                if (deviceVersion?.Major >= 13)
                 {
                     IsLatestMac = true;
                     App.IsLatestMac = IsLatestMac;

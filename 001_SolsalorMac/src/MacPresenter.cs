@@ -42,7 +42,7 @@ namespace Solsalor.Mac
 
                 if (StartHidden && attribute.Identifier == "Main")
                 {
-                    main.IsVisible = true;
+                    main.IsVisible = false;
                     StartHidden = false;
                 }
                 else

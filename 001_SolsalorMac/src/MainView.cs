@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using AppKit;
@@ -129,9 +130,9 @@ namespace Solsalor.Mac
 
             LogoButton.Activated += delegate {
                if(App.IsMelvalinApp)
-                NSWorkspace.SharedWorkspace.SelectFile("~/Library/Melvalin Signatures/",""); 
+                NSWorkspace.SharedWorkspace.SelectFile(Path.Combine(Environment.GetEnvironmentVariable("HOME"), "Library", "Melvalin Signatures"),""); 
                 else
-                NSWorkspace.SharedWorkspace.SelectFile("~/Library/solsalor/", "");
+                NSWorkspace.SharedWorkspace.SelectFile(Path.Combine(Environment.GetEnvironmentVariable("HOME"), "Library", "solsalor"), "");
             };
         }
 
@@ -171,7 +172,8 @@ namespace Solsalor.Mac
 
                 scripter = Mvx.Resolve<IAppleScripter>();
                 var result = scripter.RunScript(jSess, out sError);
-                
+                if (!string.IsNullOrEmpty(sError))
+                    throw new Exception(sError);
 
                 Console.WriteLine(result);
                 var mainWindow = NSApplication.SharedApplication.Windows.FirstOrDefault(d => d.Identifier == "Main");

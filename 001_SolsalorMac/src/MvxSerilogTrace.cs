@@ -101,6 +101,7 @@ namespace Solsalor.Mac
             else
             {
                 isDiagnosis = current.Daignosis;
+                (logger as IDisposable)?.Dispose();
                 if (isDiagnosis)
                 {
                     var path = "";

@@ -52,7 +52,7 @@ namespace Solsalor.Mac
                             Version.TryParse(valueDouble, out CurrentVersion);
                     }
                 }
-                if (CurrentVersion.Major >= 13)
+                if (CurrentVersion?.Major >= 13)
                     First_Img.Image = NSImage.ImageNamed("Intro-10");
                 else
                     First_Img.Image = NSImage.ImageNamed("Intro-11");

@@ -52,7 +52,7 @@ namespace Solsalor.Mac.Views
             this.comboBox = comboBox;
             this.comboBox.SelectionChanged += (sender, e) =>
             {
-                SelectedSignature = Signaturen[(int)comboBox.SelectedIndex];
+                SelectedSignature = comboBox.SelectedIndex < 0 ? null : Signaturen[(int)comboBox.SelectedIndex];
             };
         }
 
@@ -61,9 +61,9 @@ namespace Solsalor.Mac.Views
         }
 
         public override nint IndexOfItem(NSComboBox comboBox, string value) { 
-            // An empty value maps to the first entry. Otherwise entries are matched by Id, and
-            // FindIndex gives -1 when none matches.
-            return string.IsNullOrEmpty(value) ? 0 : Signaturen.FindIndex(d => d.Id == value);     
+            // An empty value maps to the first entry. Otherwise entries are matched by the Title
+            // the box shows, and FindIndex gives -1 when none matches.
+            return string.IsNullOrEmpty(value) ? 0 : Signaturen.FindIndex(d => d.Title == value);     
         }
 
         public override NSObject ObjectValueForItem(NSComboBox comboBox, nint index) {

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using AppKit;
 using Foundation;
 using MvvmCross.Mac.Views;
@@ -75,8 +76,8 @@ namespace Solsalor.Mac.Views
 
             LogoButton.Activated += (sender, e) =>
             {
-                if (App.IsMelvalinApp) NSWorkspace.SharedWorkspace.SelectFile("~/Library/Melvalin Signatures/", "");
-                else NSWorkspace.SharedWorkspace.SelectFile("~/Library/solsalor/", "");
+                if (App.IsMelvalinApp) NSWorkspace.SharedWorkspace.SelectFile(Path.Combine(Environment.GetEnvironmentVariable("HOME"), "Library", "Melvalin Signatures"), "");
+                else NSWorkspace.SharedWorkspace.SelectFile(Path.Combine(Environment.GetEnvironmentVariable("HOME"), "Library", "solsalor"), "");
             };
         }
 

@@ -94,9 +94,9 @@ namespace Solsalor.Mac.Views
 				set.Bind(lblNotActivatedEnd).To("Strings[Sync_NotActivated_End]");
 
 				if (App.IsMelvalinApp) {
-					set.Bind(TooltipKampagnen).For(p => p.ToolTip).To("These campaign banners were deposited via Melvalin for you. \r\nPlease integrate every campaign banner into an existing Outlook signature.");
-					set.Bind(TooltipSignaturen).For(p => p.ToolTip).To("These signatures were stored for you by Melvalin and are available to you in Outlook.");
-					set.Bind(TooltipEmail).For(p => p.ToolTip).To("These are e-mail addresses of your Outlook account, for which \r\nyour Melvalin Admin has at least a centrally controlled signature \r\nor a signature banner.");
+					TooltipKampagnen.ToolTip = "These campaign banners were deposited via Melvalin for you. \r\nPlease integrate every campaign banner into an existing Outlook signature.";
+					TooltipSignaturen.ToolTip = "These signatures were stored for you by Melvalin and are available to you in Outlook.";
+					TooltipEmail.ToolTip = "These are e-mail addresses of your Outlook account, for which \r\nyour Melvalin Admin has at least a centrally controlled signature \r\nor a signature banner.";
 				}
 				else
 				{
@@ -135,8 +135,8 @@ namespace Solsalor.Mac.Views
 		private void SetLayout()
 		{
 			int campaignBoxHeight = ViewModel.Campaigns.Count * 70 + 35;
-			int emailBoxHeight = ViewModel.MailAccounts.Count * 20 + 80;
-			int signaturenBoxHeight = ViewModel.Data.Signatures.Count * 20 + 30;
+			int emailBoxHeight = (ViewModel.MailAccounts?.Count ?? 0) * 20 + 80;
+			int signaturenBoxHeight = (ViewModel.Data?.Signatures.Count ?? 0) * 20 + 30;
 			int documentViewHeight = campaignBoxHeight + emailBoxHeight + signaturenBoxHeight;
 			ScrollView.DocumentView.Frame = new CGRect(0, 0, ScrollView.Bounds.Width, documentViewHeight);
 			boxEmails.Frame = new CGRect(0, 0, ScrollView.ContentSize.Width, emailBoxHeight);
