@@ -168,10 +168,10 @@ namespace Solsalor.Mac
             try
             {
                 String sError = "";
-                var jSess = ResourceReader.GetResource("Solsalor.Data.Mac.Solsalor-Logout.txt");
+                var logoutScript = ResourceReader.GetResource("Solsalor.Data.Mac.Solsalor-Logout.txt");
 
                 scripter = Mvx.Resolve<IAppleScripter>();
-                var result = scripter.RunScript(jSess, out sError);
+                var result = scripter.RunScript(logoutScript, out sError);
                 if (!string.IsNullOrEmpty(sError))
                     throw new Exception(sError);
 
