@@ -77,6 +77,19 @@ namespace Solsalor.Tests
                 Assert.DoesNotContain("window IntroductionView", login);
             }
             Assert.True(new LoginSessionManager().GetLogin().IsIntroductionViewShown);
+
+            // With the user logged in by the timer's first sync, Done opens the main window, visible.
+            SaveLogin(introductionShown: false);
+            Replies(LoginItem, MailAccounts(Erika));
+            using (var app = new AppProcess(Home))
+            {
+                app.Step();
+                app.Step("click PermissionsBox");
+                app.Step("click UnderstandBox");
+                app.Step("click Btn_Next");
+                app.Step("click Btn_Next");
+                Assert.Contains("window MainView", app.Step("click Btn_Next"));
+            }
         }
 
         [Fact]

@@ -48,6 +48,8 @@ namespace Solsalor.Mac
                 else
                 {
                     main.IsVisible = true;
+                    // after a window of the start other than the login screen (which the timer's first sync closes), the main window shows
+                    StartHidden &= request.ViewModelType == typeof(StartupViewModel);
                 }
                 
             }
