@@ -59,10 +59,9 @@ namespace Solsalor.Tests
             }
         }
 
-        [Fact]
-        public void UserGuideLeadsThroughIntroductionToLogin()
+        /// <summary>Starts on the user guide, goes through it and the introduction, and returns what Done shows.</summary>
+        string GuideThroughIntroductionToDone()
         {
-            SaveLogin(introductionShown: false);
             using (var app = new AppProcess(Home))
             {
                 Assert.Contains("SecondView: view hidden", app.Step());
@@ -72,24 +71,23 @@ namespace Solsalor.Tests
                 Assert.True(DateTime.UtcNow - clicked >= TimeSpan.FromSeconds(10));
                 app.Step("click Btn_Next");
                 app.Step("click Btn_Next");
-                var login = app.Step("click Btn_Next");
-                Assert.Contains("window StartupView", login);
-                Assert.DoesNotContain("window IntroductionView", login);
+                return app.Step("click Btn_Next");
             }
+        }
+
+        [Fact]
+        public void UserGuideLeadsThroughIntroductionToLogin()
+        {
+            SaveLogin(introductionShown: false);
+            var login = GuideThroughIntroductionToDone();
+            Assert.Contains("window StartupView", login);
+            Assert.DoesNotContain("window IntroductionView", login);
             Assert.True(new LoginSessionManager().GetLogin().IsIntroductionViewShown);
 
             // With the user logged in by the timer's first sync, Done opens the main window, visible.
             SaveLogin(introductionShown: false);
             Replies(LoginItem, MailAccounts(Erika));
-            using (var app = new AppProcess(Home))
-            {
-                app.Step();
-                app.Step("click PermissionsBox");
-                app.Step("click UnderstandBox");
-                app.Step("click Btn_Next");
-                app.Step("click Btn_Next");
-                Assert.Contains("window MainView", app.Step("click Btn_Next"));
-            }
+            Assert.Contains("window MainView", GuideThroughIntroductionToDone());
         }
 
         [Fact]
